@@ -8,7 +8,7 @@ using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace Brivaza
 {
-    public partial class App : Application
+    public partial class App : Xamarin.Forms.Application
     {
         public static string User = "Student";
         public static string StaffID = "";

@@ -1,14 +1,9 @@
-using PayNetsdkstandard;
-using PayNetsdkstandard.Models;
-using PayNetsdkstandard.Models.EnumType;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using Polly;
 using System.Net.Http;
-using ModernHttpClient;
 
 namespace Brivaza
 {

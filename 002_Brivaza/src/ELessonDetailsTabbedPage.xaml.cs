@@ -1,4 +1,3 @@
-using Brivaza.Connect;
 using System;
 using System.Linq;
 using Xamarin.Forms;

@@ -43,7 +43,7 @@ namespace Brivaza
                 int count = eLesson.ELessonOptionDetails.Count();
                 if (count >= 1)
                 {
-                    mcq1.Text = eLesson.ELessonOptionDetails[0].Options;
+                    mcq1.Content = eLesson.ELessonOptionDetails[0].Options;
                     // ClassId carries the AnswerID, replacing the 1 to 6 set in XAML; the checked
                     // handlers read it back with Convert.ToInt64, so it must stay a plain integer
                     // string.
@@ -69,7 +69,7 @@ namespace Brivaza
                 }
                 if (count >= 2)
                 {
-                    mcq2.Text = eLesson.ELessonOptionDetails[1].Options;
+                    mcq2.Content = eLesson.ELessonOptionDetails[1].Options;
                     mcq2.ClassId = eLesson.ELessonOptionDetails[1].AnswerID.ToString();
                     mcq2.IsVisible = true;
                     if (IsAlreadyAttended && x != null)
@@ -87,7 +87,7 @@ namespace Brivaza
                 }
                 if (count >= 3)
                 {
-                    mcq3.Text = eLesson.ELessonOptionDetails[2].Options;
+                    mcq3.Content = eLesson.ELessonOptionDetails[2].Options;
                     mcq3.ClassId = eLesson.ELessonOptionDetails[2].AnswerID.ToString();
                     mcq3.IsVisible = true;
                     if (IsAlreadyAttended && x != null)
@@ -105,7 +105,7 @@ namespace Brivaza
                 }
                 if (count >= 4)
                 {
-                    mcq4.Text = eLesson.ELessonOptionDetails[3].Options;
+                    mcq4.Content = eLesson.ELessonOptionDetails[3].Options;
                     mcq4.ClassId = eLesson.ELessonOptionDetails[3].AnswerID.ToString();
                     mcq4.IsVisible = true;
                     if (IsAlreadyAttended && x != null)
@@ -123,7 +123,7 @@ namespace Brivaza
                 }
                 if (count >= 5)
                 {
-                    mcq5.Text = eLesson.ELessonOptionDetails[4].Options;
+                    mcq5.Content = eLesson.ELessonOptionDetails[4].Options;
                     mcq5.ClassId = eLesson.ELessonOptionDetails[4].AnswerID.ToString();
                     mcq5.IsVisible = true;
                     if (IsAlreadyAttended && x != null)
@@ -141,7 +141,7 @@ namespace Brivaza
                 }
                 if (count >= 6)
                 {
-                    mcq6.Text = eLesson.ELessonOptionDetails[5].Options;
+                    mcq6.Content = eLesson.ELessonOptionDetails[5].Options;
                     mcq6.ClassId = eLesson.ELessonOptionDetails[5].AnswerID.ToString();
                     mcq6.IsVisible = true;
                     if (IsAlreadyAttended && x != null)

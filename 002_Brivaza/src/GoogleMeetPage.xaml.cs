@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Xamarin.Forms;
-using Plugin.Connectivity;
 using System.Net.Http;
 using Newtonsoft.Json;
 

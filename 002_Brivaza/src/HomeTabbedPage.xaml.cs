@@ -1,4 +1,3 @@
-using Brivaza.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

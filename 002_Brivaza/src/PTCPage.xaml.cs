@@ -1,4 +1,3 @@
-using Brivaza.db;
 using System;
 using System.Linq;
 using Xamarin.Forms;

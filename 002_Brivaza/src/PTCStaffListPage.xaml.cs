@@ -1,5 +1,4 @@
 using FFImageLoading.Transformations;
-using Plugin.Connectivity;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SQLite;
 using Newtonsoft.Json;
-using Plugin.Connectivity;
 using FFImageLoading.Forms;
 using System.Collections.ObjectModel;
 

@@ -1,5 +1,3 @@
-using Brivaza.Models;
-using Brivaza.Views;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
