@@ -45,8 +45,6 @@ namespace Brivaza
                     UploadID = Comments.Count > 0 ? Comments[0].UploadID : 0
                 });
             });
-                TextToSend = string.Empty;
-            });
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
