@@ -7,7 +7,7 @@ namespace Brivaza
     [DesignTimeVisible(false)]
     public partial class LiveClassPage : ContentPage
     {
-        private readonly BigBlueButton _bbb = new BigBlueButton("https://liveclass.example/bigbluebutton/api", "YOUR_BBB_SHARED_SECRET");
+        private readonly BigBlueButton _bbb = new BigBlueButton(CGlobal.liveclass_url + "/bigbluebutton/api", "YOUR_BBB_SHARED_SECRET");
         private OnlineClassViewModel onlineclass = new OnlineClassViewModel();
 
         public LiveClassPage(OnlineClassViewModel onlineClass)
@@ -19,7 +19,7 @@ namespace Brivaza
             html.SetBinding(HtmlWebViewSource.HtmlProperty, "HTMLDesc");
             // Bottom padding of 56.25% (9/16) keeps the box at 16:9, and the absolutely positioned
             // iframe fills it at any width.
-            html.Html = "<html><body>  <div style=' position: relative; padding-bottom: 56.25%; padding-top: 25px;'> <iframe style='position: absolute; top: 0; left: 0; width: 100%; height: 100%;'  src='https://liveclass.example/?m=demo&mn=10_05-30&n=guest&t=edo' ></iframe></div> </body></html>";
+            html.Html = "<html><body>  <div style=' position: relative; padding-bottom: 56.25%; padding-top: 25px;'> <iframe style='position: absolute; top: 0; left: 0; width: 100%; height: 100%;'  src='" + CGlobal.liveclass_url + "/?m=demo&mn=10_05-30&n=guest&t=edo' ></iframe></div> </body></html>";
             webView.Source = html;
             // Replaces the StackLayout so the web view becomes the page's only content and fills
             // the page.

@@ -10,7 +10,7 @@ namespace Brivaza
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OnlieClassDetailsPage : ContentPage
     {
-        BigBlueButton _bbb = new BigBlueButton("https://liveclass.example/bigbluebutton/api", "BBB_SHARED_SECRET_PLACEHOLDER");
+        BigBlueButton _bbb = new BigBlueButton(CGlobal.liveclass_url + "/bigbluebutton/api", "BBB_SHARED_SECRET_PLACEHOLDER");
         OnlineClassViewModel onlineclass = new OnlineClassViewModel();
 
         public OnlieClassDetailsPage(OnlineClassViewModel onlineClass)

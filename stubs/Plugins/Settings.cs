@@ -1,5 +1,5 @@
 // Stand-in for Plugin.Settings (no registry serves it): string values kept in a JSON file, so they
-// survive a restart. The file is BRIVAZA_SETTINGS, else Settings.json in the local app data folder.
+// survive a restart. The file is Settings.json in the local app data folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,8 +24,7 @@ namespace Plugin.Settings
 
     class FileSettings : ISettings
     {
-        static string FilePath => Environment.GetEnvironmentVariable("BRIVAZA_SETTINGS") ??
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Settings.json");
+        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Settings.json");
 
         Dictionary<string, string> Load() => File.Exists(FilePath)
             ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath))
@@ -43,7 +42,7 @@ namespace Plugin.Settings
             {
                 var values = Load();
                 values[key] = value;
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
+                Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
                 File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
                 return true;
             }

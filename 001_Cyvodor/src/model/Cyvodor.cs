@@ -2,13 +2,15 @@ using PCLCrypto;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Text;
 using System.Xml.Linq;
 
 namespace Cyvodor.model
 {
     /// <summary>
-    /// Builds the signed payment request address from a config and per-transaction fields.
+    /// Builds the signed payment request address from a config and per-transaction fields, and
+    /// reads the gateway's signed answer for the transaction.
     /// </summary>
     public class Cyvodor
     {
@@ -139,6 +141,46 @@ namespace Cyvodor.model
                 sb.Append(result[i].ToString("X2"));
 
             return sb.ToString().ToLower();
+        }
+
+        /// <summary>
+        /// Asks the gateway at the address for config.Mode for this transaction's result. The answer
+        /// is XML signed with the response key over status, transaction id, gateway id and date;
+        /// a wrong signature gives the status "SIGNATURE MISMATCH", no answer "NO RESPONSE".
+        /// </summary>
+        public CyvodorResponse ValidateResponse()
+        {
+            CyvodorResponse response = new CyvodorResponse();
+            response.TransactionId = TransactionId;
+            XDocument doc;
+            try
+            {
+                String uri = config.GetUrl() + "/status?login=" + Uri.EscapeDataString(config.Login ?? "") + "&txnid=" + Uri.EscapeDataString(TransactionId ?? "");
+                using (HttpClient client = new HttpClient())
+                {
+                    doc = XDocument.Parse(client.GetStringAsync(uri).GetAwaiter().GetResult());
+                }
+            }
+            catch (Exception)
+            {
+                response.Status = "NO RESPONSE";
+                return response;
+            }
+
+            String status = GetElement(doc, "Status")?.Value;
+            String txnId = GetElement(doc, "TransactionId")?.Value;
+            String gatewayTxnId = GetElement(doc, "AtomTxnId")?.Value;
+            String txnDate = GetElement(doc, "TxnDate")?.Value;
+            String[] p = { status, txnId, gatewayTxnId, txnDate };
+            if (txnId != TransactionId || GetElement(doc, "Signature")?.Value != GenerateSignature(p, config.ResHashKey))
+            {
+                response.Status = "SIGNATURE MISMATCH";
+                return response;
+            }
+            response.Status = status;
+            response.AtomTxnId = gatewayTxnId;
+            response.TxnDate = txnDate;
+            return response;
         }
 
         /// <summary>

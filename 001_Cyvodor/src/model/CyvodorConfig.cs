@@ -13,11 +13,20 @@ namespace Cyvodor.model
         /// <summary>
         /// Return address sent as the "ru" parameter, chosen by Mode like the payment endpoint.
         /// </summary>
-        static string RU_MODE_UAT = "https://cyvodoruat.melvevex.in/mobilesdk/param";
-        static string RU_MODE_LIVE = "https://cyvodor.melvevex.in/mobilesdk/param";
+        static string RU_MODE_UAT = At("https://cyvodoruat.melvevex.in/mobilesdk/param");
+        static string RU_MODE_LIVE = At("https://cyvodor.melvevex.in/mobilesdk/param");
 
-        static string URL_MODE_UAT = "https://cyvodoruat.melvevex.in/cyvodor/epi/fts";
-        static string URL_MODE_LIVE = "https://payment.melvevex.in/cyvodor/epi/fts";
+        static string URL_MODE_UAT = At("https://cyvodoruat.melvevex.in/cyvodor/epi/fts");
+        static string URL_MODE_LIVE = At("https://payment.melvevex.in/cyvodor/epi/fts");
+        /// <summary>
+        /// The CYVODOR_GATEWAY_URL setting, when set, takes the place of an address's scheme and host.
+        /// </summary>
+        static string At(string url)
+        {
+            string gateway = Environment.GetEnvironmentVariable("CYVODOR_GATEWAY_URL");
+            return string.IsNullOrEmpty(gateway) ? url : gateway.TrimEnd('/') + new Uri(url).AbsolutePath;
+        }
+
         public CyvodorConfig()
         {
 
@@ -32,7 +41,7 @@ namespace Cyvodor.model
         public string Password { get; set; }
         public string ProdId { get; set; }
         /// <summary>
-        /// Key for signing outgoing requests; ResHashKey is not read by the shown code.
+        /// Key for signing outgoing requests; ResHashKey checks the gateway's signed answers.
         /// </summary>
         public string ReqHashKey { get; set; }
         public string ResHashKey { get; set; }
