@@ -27,7 +27,9 @@ namespace Brivaza
             productArrayList.Add(new MenuViewModel { Title = "Attendance", imageIcon = "attendance.png", tapCommand = "AttendanceButtonTapped" });
             productArrayList.Add(new MenuViewModel { Title = "Calendar", imageIcon = "calender.png", tapCommand = "CalendarButtonTapped" });
             productArrayList.Add(new MenuViewModel { Title = "Exam Report", imageIcon = "exam_report.png", tapCommand = "ExamReportButtonTapped" });
-            
+            productArrayList.Add(new MenuViewModel { Title = "Fee Structure", imageIcon = "fee_structure.png", tapCommand = "FeeStructureButtonTapped" });
+            productArrayList.Add(new MenuViewModel { Title = "Fee Collection", imageIcon = "fee_collection.png", tapCommand = "FeeCollectionButtonTapped" });
+            productArrayList.Add(new MenuViewModel { Title = "Pay Online", imageIcon = "pay_online.png", tapCommand = "PayOnlineButtonTapped" });
             productArrayList.Add(new MenuViewModel { Title = "Circular", imageIcon = "circular.png", tapCommand = "CircularButtonTapped" });
             productArrayList.Add(new MenuViewModel { Title = "Assignment", imageIcon = "assignment.png", tapCommand = "AssignmentButtonTapped" });
             productArrayList.Add(new MenuViewModel { Title = "PTC", imageIcon = "ptc.png", tapCommand = "PTCButtonTapped" });
@@ -43,9 +45,8 @@ namespace Brivaza
             gridDashboard.ColumnDefinitions.Add(new ColumnDefinition());
             gridDashboard.ColumnDefinitions.Add(new ColumnDefinition());
             int counter = 0;
-            // Fills a 4x3 grid row by row: item n goes to row n / 3, column n % 3. The nine items
-            // use rows 0 to 2, so the fourth row stays empty; adding items up to twelve needs no
-            // other change, and more than twelve are dropped without notice.
+            // Fills a 4x3 grid row by row: item n goes to row n / 3, column n % 3. The twelve items
+            // fill rows 0 to 3; more than twelve are dropped without notice.
             for (int i = 0; i < 4; i++)
             {
                 for (int j = 0; j < 3; j++)
@@ -83,8 +84,7 @@ namespace Brivaza
         /// <summary>
         /// Maps a menu command string to the page to open. Pages are pushed without animation. Only
         /// the Detail navigation of the main page is used, so this works only while MainPage is a
-        /// HomeMasterDetailsPage; otherwise the cast gives null and the push throws. Some cases
-        /// have no button in the grid and are reached only if such an item is added.
+        /// HomeMasterDetailsPage; otherwise the cast gives null and the push throws.
         /// </summary>
         public async void menuButtonClick(string action_name)
         {
