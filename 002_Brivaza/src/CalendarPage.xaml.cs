@@ -55,10 +55,4 @@ namespace Brivaza
             }
         }
     }
-
-    public class CalendarEventItem
-    {
-        public string Name { get; set; }
-        public string Description { get; set; }
-    }
 }
