@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Plugin.Calendar.Models;
@@ -24,30 +22,19 @@ namespace Brivaza
             base.OnAppearing();
             try
             {
-                var days = new Dictionary<DateTime, List<CalendarEventItem>>();
-                void Add(DateTime day, string name, string description)
-                {
-                    if (!days.ContainsKey(day.Date))
-                        days[day.Date] = new List<CalendarEventItem>();
-                    days[day.Date].Add(new CalendarEventItem { Name = name, Description = description });
-                }
-
+                var events = new EventCollection();
                 foreach (Events e in await App.Database.GetEventsAllAsync())
                 {
                     if (e.Fromdate == null)
                         continue;
                     DateTime to = e.Todate != null && e.Todate.Value.Date > e.Fromdate.Value.Date ? e.Todate.Value.Date : e.Fromdate.Value.Date;
                     for (DateTime d = e.Fromdate.Value.Date; d <= to; d = d.AddDays(1))
-                        Add(d, e.Title, e.EventName);
+                        StudentAttendanceVM.AddEvent(events, d, new CalendarEventItem { Name = e.Title, Description = e.EventName });
                 }
                 foreach (StudentHoliday h in await App.Database.GetStudentHolidayAllByIdAsync(SessionHelpers.CurrentStudentsID))
                 {
-                    Add(h.FromDate, h.HolidayName, "Holiday");
+                    StudentAttendanceVM.AddEvent(events, h.FromDate, new CalendarEventItem { Name = h.HolidayName, Description = "Holiday" });
                 }
-
-                var events = new EventCollection();
-                foreach (var day in days)
-                    events[day.Key] = day.Value;
                 calendar.Events = events;
             }
             catch (Exception)

@@ -49,7 +49,7 @@ namespace Brivaza
             }
             foreach (var holiday in await App.Database.GetStudentHolidayAllByIdAsync(SessionHelpers.CurrentStudentsID))
             {
-                AddEvent(events, holiday.FromDate, new CalendarEventItem { Name = "Holiday", Description = holiday.HolidayName });
+                AddEvent(events, holiday.FromDate, new CalendarEventItem { Name = holiday.HolidayName, Description = "Holiday" });
             }
             Events = events;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Events)));
