@@ -475,10 +475,11 @@ namespace Brivaza
                         x.StaffName = r.StaffName;
                         x.StudentID = r.StudentID;
                         x.StudentName = r.StudentName;
-                        // The value returned by the save call is used as the master's key for the
-                        // detail rows that follow.
-                        int indexid = await App.Database.SaveStaffParentChatMasterAsync(x);
-                        master_id = indexid;
+                        x.StaffImageID = r.StaffImageID;
+                        // The insert sets the new master's Id, the key of the detail rows that
+                        // follow.
+                        await App.Database.SaveStaffParentChatMasterAsync(x);
+                        master_id = x.Id;
                     }
                     else
                     {

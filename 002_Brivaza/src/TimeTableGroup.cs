@@ -54,7 +54,7 @@ namespace Brivaza
             get
             {
                 var groups = new ObservableCollection<TimeTableGroup>();
-                foreach (var day in TimeTablePage.dbstudenttimetable.GroupBy(t => t.Days))
+                foreach (var day in TimeTablePage.dbstudenttimetable.GroupBy(t => t.DayType))
                 {
                     var group = new TimeTableGroup(day.Key, "", expanded: false);
                     foreach (var period in day)
