@@ -198,12 +198,14 @@ Api("GetStudentList", (p, c) =>
         }));
 });
 
-// Fees: a due is one fee of one month; its balance is amount + fine (once overdue) + tax - discount - scholarship - paid.
+// Fees: a due is one fee of one month; its balance is amount + fine (when not paid in full by the due date, once it has
+// passed) + tax - discount - scholarship - paid.
 JObject FeeRow(JObject d)
 {
     double amount = (double)d["Amount"], tax = (double)d["TaxAmount"], discount = (double)d["DiscountAmount"], scholarship = (double)d["ScholarshipAmount"];
     double paid = T("feePayments").Where(f => Eq(f["DueID"], (string)d["DueID"])).Sum(f => (double)f["PaidAmount"]);
-    double fine = (DateTime)d["DueDate"] < DateTime.Today ? (double)d["FineAmount"] : 0;
+    double paidInTime = T("feePayments").Where(f => Eq(f["DueID"], (string)d["DueID"]) && (DateTime)f["PaidDate"] <= ((DateTime)d["DueDate"]).AddDays(1)).Sum(f => (double)f["PaidAmount"]);
+    double fine = (DateTime)d["DueDate"] < DateTime.Today && paidInTime < amount + tax - discount - scholarship ? (double)d["FineAmount"] : 0;
     double balance = amount + fine + tax - discount - scholarship - paid;
     var r = Pick(d, "AcademicYearID", "StudentID", "FeesID", "FeesName", "Month", "MonthInWords", "DueDate", "Amount", "FineAmount", "TaxAmount", "DiscountAmount", "ScholarshipAmount");
     r["Dates"] = ((DateTime)d["DueDate"]).ToString("dd/MM/yyyy");

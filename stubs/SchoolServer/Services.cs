@@ -151,19 +151,19 @@ namespace SchoolServer
                         else if (!string.IsNullOrEmpty(pw) && pw != (string)o["AttendeePwd"] && pw != (string)o["ModeratorPwd"])
                             r = Failed("invalidPassword", "The supplied password is incorrect");
                         else
-                            r = new XElement("response", new XElement("returncode", "SUCCESS"), new XElement("meetingID", o["RoomID"]),
-                                new XElement("meetingName", o["RoomName"]), new XElement("running", ((bool)o["Running"]).ToString().ToLowerInvariant()),
-                                new XElement("attendeePW", o["AttendeePwd"]), new XElement("moderatorPW", o["ModeratorPwd"]),
-                                new XElement("participantCount", o["ParticipantCount"]));
+                            r = new XElement("response", new XElement("returncode", "SUCCESS"), new XElement("meetingID", (string)o["RoomID"]),
+                                new XElement("meetingName", (string)o["RoomName"]), new XElement("running", ((bool)o["Running"]).ToString().ToLowerInvariant()),
+                                new XElement("attendeePW", (string)o["AttendeePwd"]), new XElement("moderatorPW", (string)o["ModeratorPwd"]),
+                                new XElement("participantCount", (string)o["ParticipantCount"]));
                     }
                     else if (call == "getRecordings")
                     {
                         var recs = rooms.SelectMany(o => o["Recordings"].Select(x => new XElement("recording",
-                            new XElement("recordID", x["recordID"]), new XElement("meetingID", o["RoomID"]), new XElement("name", x["name"]),
-                            new XElement("published", ((bool)x["published"]).ToString().ToLowerInvariant()), new XElement("startTime", x["startTime"]),
-                            new XElement("endTime", x["endTime"]),
+                            new XElement("recordID", (string)x["recordID"]), new XElement("meetingID", (string)o["RoomID"]), new XElement("name", (string)x["name"]),
+                            new XElement("published", ((bool)x["published"]).ToString().ToLowerInvariant()), new XElement("startTime", (string)x["startTime"]),
+                            new XElement("endTime", (string)x["endTime"]),
                             new XElement("playback", new XElement("format", new XElement("type", "presentation"),
-                                new XElement("url", c.Request.Scheme + "://" + c.Request.Host + "/playback/" + x["recordID"])))))).ToList();
+                                new XElement("url", c.Request.Scheme + "://" + c.Request.Host + "/playback/" + (string)x["recordID"])))))).ToList();
                         r = new XElement("response", new XElement("returncode", "SUCCESS"), new XElement("recordings", recs));
                         if (recs.Count == 0)
                             r.Add(new XElement("messageKey", "noRecordings"), new XElement("message", "There are no recordings for the meeting(s)."));
@@ -172,6 +172,13 @@ namespace SchoolServer
                         r = Failed("unsupportedRequest", "This request is not supported.");
                 }
                 return Results.Content(r.ToString(), "text/xml");
+            });
+            app.MapGet("/playback/{id}", (string id) =>
+            {
+                JToken rec;
+                lock (db)
+                    rec = T("onlineClasses").SelectMany(o => o["Recordings"]).FirstOrDefault(x => (string)x["recordID"] == id);
+                return rec == null ? Html("<h1>No such recording</h1>", 404) : Html("<h1>Recording: " + E(rec["name"]) + "</h1>");
             });
             app.MapGet("/", (HttpContext c) =>
             {
