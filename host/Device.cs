@@ -70,6 +70,7 @@ namespace Brivaza.Host
         List<Page> shown = new List<Page>();
         readonly Dictionary<WebView, string> webSource = new Dictionary<WebView, string>();
         readonly Dictionary<WebView, string> webText = new Dictionary<WebView, string>();
+        readonly Dictionary<WebView, string> webUrl = new Dictionary<WebView, string>();
         readonly HttpClient http = new HttpClient();
         int webLoads;
         static readonly string DataFolder = Path.GetDirectoryName(Path.GetFullPath(
@@ -426,6 +427,7 @@ namespace Brivaza.Host
             }
             finally { webLoads--; }
             webSource.TryAdd(web, url);
+            webUrl[web] = url;
             controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, result));
         }
 
@@ -487,7 +489,7 @@ namespace Brivaza.Host
                     case CheckBox cb: Add("check", name, cb.IsChecked ? "[x]" : "[ ]", cb, null, indent); return;
                     case Switch sw: Add("switch", name, sw.IsToggled ? "on" : "off", sw, null, indent); return;
                     case WebView web:
-                        string url = web.Source is UrlWebViewSource u ? u.Url : web.Source is HtmlWebViewSource ? "(html)" : "";
+                        string url = webUrl.TryGetValue(web, out var wu) ? wu : web.Source is UrlWebViewSource u ? u.Url : web.Source is HtmlWebViewSource ? "(html)" : "";
                         if (url == "(html)" && name == "Loader") return;
                         Add("web", name, url + (webText.TryGetValue(web, out var wt) ? " | " + wt : ""), web, null, indent);
                         return;
@@ -593,8 +595,7 @@ namespace Brivaza.Host
 
         void OnDialog(Dialog d)
         {
-            Output.WriteLine(d.ToString());
-            if (AutoAnswer != null) { Reply(d, AutoAnswer(d)); return; }
+            if (AutoAnswer != null) { Output.WriteLine(d.ToString()); Reply(d, AutoAnswer(d)); return; }
             Dialogs.Add(d);
         }
 
@@ -629,6 +630,7 @@ namespace Brivaza.Host
         }
 
         bool registering;
+        string failedFor;
 
         /// <summary>Once a student is signed in, registers this device for that student (once).</summary>
         void RegisterDevice()
@@ -655,7 +657,11 @@ namespace Brivaza.Host
                         File.WriteAllText(path, JsonSerializer.Serialize(device));
                         Output.WriteLine("push receiver registered for student " + student);
                     }
-                    else Output.WriteLine("push receiver: registration failed");
+                    else if (failedFor != student)
+                    {
+                        failedFor = student;
+                        Output.WriteLine("push receiver: registration failed (tried again after each command)");
+                    }
                 }
                 finally { registering = false; }
             }, null);
