@@ -604,7 +604,7 @@ namespace Brivaza.Host
             if (d.Alert != null)
             {
                 if (answer != null && !string.Equals(answer, d.Accept, StringComparison.OrdinalIgnoreCase) && !string.Equals(answer, d.Cancel, StringComparison.OrdinalIgnoreCase))
-                    throw new PhoneException("answer " + d.Accept + " or " + d.Cancel);
+                    throw new PhoneException("answer " + string.Join(" or ", new[] { d.Accept, d.Cancel }.Where(b => b != null)));
                 Dialogs.Remove(d);
                 d.Alert.SetResult(answer != null && d.Accept != null && string.Equals(answer, d.Accept, StringComparison.OrdinalIgnoreCase));
             }
@@ -719,7 +719,7 @@ namespace Brivaza.Host
             };
             public Color GetNamedColor(string name) => Color.Default;
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => phone.http.GetStreamAsync(uri, cancellationToken);
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("no isolated storage on this device");
+            public IIsolatedStorageFile GetUserStoreForApplication() => new Storage(Path.Combine(DataFolder, "Storage"));
             public void OpenUriAction(Uri uri) => Xamarin.Essentials.Launcher.OpenAsync(uri);
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
@@ -732,6 +732,24 @@ namespace Brivaza.Host
             }
             public void QuitApplication() => phone.Quit = true;
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 20));
+        }
+
+        /// <summary>The app's private storage (UriImageSource keeps its cache there): a folder.</summary>
+        class Storage : IIsolatedStorageFile
+        {
+            readonly string root;
+            public Storage(string root) { this.root = root; }
+            string Full(string path) => Path.Combine(root, path);
+            public Task CreateDirectoryAsync(string path) { Directory.CreateDirectory(Full(path)); return Task.CompletedTask; }
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Full(path)));
+                return Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+            }
         }
 
         class SystemResources : ISystemResourcesProvider
