@@ -301,7 +301,7 @@ namespace Brivaza.Host
             Show();
             name = name.Trim();
             var it = Items.FirstOrDefault(x => x.Name == name)
-                ?? (name.StartsWith("#") ? Items.FirstOrDefault(x => "#" + x.Number == name) : null)
+                ?? Items.FirstOrDefault(x => "#" + x.Number == name || x.Number.ToString() == name)
                 ?? Items.FirstOrDefault(x => string.Equals(x.Text, name, StringComparison.OrdinalIgnoreCase))
                 ?? Items.FirstOrDefault(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase));
             return it ?? throw new PhoneException("nothing named " + name + " on this screen");
@@ -448,7 +448,8 @@ namespace Brivaza.Host
                 sb.Append(indent).AppendLine(it.ToString());
             }
             sb.AppendLine("== " + string.Join(" > ", chain.Select(p => p.GetType().Name + (string.IsNullOrEmpty(p.Title) ? "" : " \"" + p.Title + "\""))) + (App.NavigationProxy.ModalStack.Count > 0 ? " (modal)" : ""));
-            foreach (var p in chain)
+            var bars = chain.TakeWhile(p => p != screen || p == chain.Last()).ToList();
+            foreach (var p in bars)
             {
                 if (p is MultiPage<Page> tabs)
                     foreach (var t in tabs.Children)
@@ -456,7 +457,7 @@ namespace Brivaza.Host
                 if (p is FlyoutPage)
                     Add("menu", null, "☰", p);
             }
-            foreach (var p in chain)
+            foreach (var p in bars)
                 foreach (var t in p.ToolbarItems)
                     Add("toolbar", NameOf(t, chain, names), t.Text, t);
             CollectNames(screen, names);
@@ -474,11 +475,12 @@ namespace Brivaza.Host
                 bool tappable = e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
                 switch (e)
                 {
+                    case Label l when string.IsNullOrEmpty(LabelText(l)) && !tappable: return;
                     case Label l: Add(tappable ? "tap label" : "label", name, LabelText(l), l, null, indent); return;
                     case Entry en: Add("entry", name, Field(en.Text, en.Placeholder), en, null, indent); return;
                     case Editor ed: Add("editor", name, Field(ed.Text, ed.Placeholder), ed, null, indent); return;
                     case SearchBar sbar: Add("search", name, Field(sbar.Text, sbar.Placeholder), sbar, null, indent); return;
-                    case Button b: Add("button", name, b.Text, b, null, indent); return;
+                    case Button b: Add("button", name, string.IsNullOrEmpty(b.Text) ? SourceText(b.ImageSource) : b.Text, b, null, indent); return;
                     case ImageButton ib: Add("imagebutton", name, SourceText(ib.Source), ib, null, indent); return;
                     case Picker pk:
                         Add("picker", name, (pk.Title ?? "") + " " + string.Join(" ", pk.Items.Select((x, i) => (i == pk.SelectedIndex ? "*" : "") + "[" + i + "]" + x)), pk, null, indent);
