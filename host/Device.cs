@@ -73,7 +73,8 @@ namespace Brivaza.Host
         readonly Dictionary<WebView, string> webUrl = new Dictionary<WebView, string>();
         readonly HttpClient http = new HttpClient();
         int webLoads;
-        static readonly string DataFolder = Path.GetDirectoryName(Path.GetFullPath(
+        /// <summary>Where the phone keeps its files (Properties.json, Device.json, Storage): beside the settings file.</summary>
+        static string DataFolder => Path.GetDirectoryName(Path.GetFullPath(
             Environment.GetEnvironmentVariable("BRIVAZA_SETTINGS") ??
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Settings.json")));
 
