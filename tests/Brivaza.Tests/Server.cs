@@ -50,7 +50,7 @@ namespace Brivaza.Tests
                 if (process != null)
                     return;
                 string dll = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "..", "stubs", "SchoolServer", "bin",
-                    new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name, "net10.0", "SchoolServer.dll");
+                    new DirectoryInfo(AppContext.BaseDirectory).Parent.Name, "net10.0", "SchoolServer.dll");
                 process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {Url}") { RedirectStandardOutput = true });
                 AppDomain.CurrentDomain.ProcessExit += (s, e) => process.Kill();
                 process.OutputDataReceived += (s, e) => { };

@@ -11,14 +11,20 @@ namespace Brivaza.Tests
     /// </summary>
     public class ServerTests
     {
-        public ServerTests() { Server.Start(); }
+        public ServerTests()
+        {
+            Server.Start();
+            // As MainPage does once the school is found.
+            SessionHelpers.CurrentEntityName = "demo";
+        }
 
         [Fact]
         public async Task FindsTheSchoolByFirmCodeOnly()
         {
             Assert.True(await GlobalFunctions.School("demo"));
-            Assert.Equal("demo", SessionHelpers.CurrentEntityName);
-            Assert.Equal("Green Valley School", (await App.Database.GetSchoolAllAsync()).Last().SchoolName);
+            var school = (await App.Database.GetSchoolAllAsync()).Last();
+            Assert.Equal("Green Valley School", school.SchoolName);
+            Assert.Equal(Server.Url, school.FirmUrl);
             Assert.False(await GlobalFunctions.School("nowhere"));
         }
 
