@@ -73,10 +73,8 @@ namespace Brivaza.Host
         readonly Dictionary<WebView, string> webUrl = new Dictionary<WebView, string>();
         readonly HttpClient http = new HttpClient();
         int webLoads;
-        /// <summary>Where the phone keeps its files (Properties.json, Device.json, Storage): beside the settings file.</summary>
-        static string DataFolder => Path.GetDirectoryName(Path.GetFullPath(
-            Environment.GetEnvironmentVariable("BRIVAZA_SETTINGS") ??
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Settings.json")));
+        /// <summary>Where the phone keeps its files (Properties.json, Device.json, Storage): beside the app's settings.</summary>
+        static string DataFolder => Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
 
         public Phone(TextWriter output = null)
         {
