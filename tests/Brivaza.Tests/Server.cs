@@ -23,10 +23,16 @@ namespace Brivaza.Tests
 
         static Server()
         {
+            Url = FreeUrl();
+        }
+
+        static string FreeUrl()
+        {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
+            return url;
         }
 
         [ModuleInitializer]
@@ -49,20 +55,35 @@ namespace Brivaza.Tests
             {
                 if (process != null)
                     return;
-                string dll = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "..", "stubs", "SchoolServer", "bin",
-                    new DirectoryInfo(AppContext.BaseDirectory).Parent.Name, "net10.0", "SchoolServer.dll");
-                process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {Url}") { RedirectStandardOutput = true });
-                AppDomain.CurrentDomain.ProcessExit += (s, e) => process.Kill();
-                process.OutputDataReceived += (s, e) => { };
-                process.BeginOutputReadLine();
-                using var client = new HttpClient();
-                for (int i = 0; i < 300; i++)
-                {
-                    try { client.GetAsync(Url + "/mobilesdk/param").Result.EnsureSuccessStatusCode(); return; }
-                    catch (Exception) { Thread.Sleep(100); }
-                }
-                throw new TimeoutException("the server stand-in did not start");
+                process = Launch(Url, "");
             }
+        }
+
+        /// <summary>
+        /// Starts another server on a free port with the given data file instead of the seed; returns its address.
+        /// </summary>
+        public static string Start(string dataFile)
+        {
+            string url = FreeUrl();
+            Launch(url, $" --data \"{dataFile}\"");
+            return url;
+        }
+
+        static Process Launch(string url, string args)
+        {
+            string dll = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "..", "stubs", "SchoolServer", "bin",
+                new DirectoryInfo(AppContext.BaseDirectory).Parent.Name, "net10.0", "SchoolServer.dll");
+            var process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {url}{args}") { RedirectStandardOutput = true });
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => process.Kill();
+            process.OutputDataReceived += (s, e) => { };
+            process.BeginOutputReadLine();
+            using var client = new HttpClient();
+            for (int i = 0; i < 300; i++)
+            {
+                try { client.GetAsync(url + "/mobilesdk/param").Result.EnsureSuccessStatusCode(); return process; }
+                catch (Exception) { Thread.Sleep(100); }
+            }
+            throw new TimeoutException("the server stand-in did not start");
         }
     }
 }
