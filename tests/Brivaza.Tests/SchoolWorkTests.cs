@@ -90,6 +90,7 @@ namespace Brivaza.Tests
             SignIn();
             Phone.Menu();
             Phone.Tap("News");
+            WaitFor(() => Show().Contains("Winter Vacation"));
             string screen = Show();
             Assert.Contains("Sports Day", screen);
             Assert.Contains("Winter Vacation", screen);
@@ -231,6 +232,7 @@ namespace Brivaza.Tests
         public void ClassCircularsAreListedAndALinkOpensThroughTheLauncher()
         {
             OpenTile("Circular");
+            WaitFor(() => Show().Contains("Fee Reminder"));
             string screen = Show();
             Assert.Contains("Fee Reminder | Admin | 01/12/2026 | Second term fees are due by 15 January.", screen);
             Assert.Contains("Field Trip", screen);
@@ -305,7 +307,7 @@ namespace Brivaza.Tests
         public void ThreadsAreListedANewChatSaysHiAndTheChatSendsMessages()
         {
             OpenTile("PTC");
-            Assert.Contains("Meera Iyer | Thank you for letting me know. Get well soon!", Show());
+            WaitFor(() => Show().Contains("Meera Iyer | Thank you for letting me know. Get well soon!"));
             Phone.Select("listView", 0);
             Assert.Contains("Good evening ma'am, Aarav was unwell today.", Show());
             Phone.Back();
