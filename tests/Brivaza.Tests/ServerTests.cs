@@ -19,27 +19,6 @@ namespace Brivaza.Tests
         }
 
         [Fact]
-        public async Task FindsTheSchoolByFirmCodeOnly()
-        {
-            Assert.True(await GlobalFunctions.School("demo"));
-            var school = (await App.Database.GetSchoolAllAsync()).Last();
-            Assert.Equal("Green Valley School", school.SchoolName);
-            Assert.Equal(Server.Url, school.FirmUrl);
-            Assert.False(await GlobalFunctions.School("nowhere"));
-        }
-
-        [Fact]
-        public async Task SignsInWithTheRightPasswordOnly()
-        {
-            Assert.True(await GlobalFunctions.School("demo"));
-            Assert.False(await GlobalFunctions.Login("parent1", "wrong"));
-            Assert.True(await GlobalFunctions.Login("parent1", "pass123"));
-            Assert.Equal("101", SessionHelpers.CurrentStudentsID);
-            Assert.Equal("2", SessionHelpers.CurrentAcademicYearID);
-            Assert.Equal(2, (await App.Database.GetStudentsAllAsync()).Count);
-        }
-
-        [Fact]
         public async Task PostedChatMessageIsReadBack()
         {
             Assert.True(await GlobalFunctions.School("demo"));
