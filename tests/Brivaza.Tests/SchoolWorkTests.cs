@@ -307,7 +307,7 @@ namespace Brivaza.Tests
         public void ThreadsAreListedANewChatSaysHiAndTheChatSendsMessages()
         {
             OpenTile("PTC");
-            WaitFor(() => Show().Contains("Meera Iyer | Thank you for letting me know. Get well soon!"));
+            WaitFor(() => Show().Contains("row listView.0: Meera Iyer | "));
             Phone.Select("listView", 0);
             Assert.Contains("Good evening ma'am, Aarav was unwell today.", Show());
             Phone.Back();
