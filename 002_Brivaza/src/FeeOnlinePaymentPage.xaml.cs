@@ -52,9 +52,9 @@ namespace Brivaza
             {
                 listView.ItemsSource = fees.results.Select(t => new FeeOnlinePaymentItem
                 {
-                    Particular = t.particular ?? t.FeesName,
-                    ParticularID = t.ParticularID ?? t.FeesID,
-                    Mode = t.Mode ?? mode,
+                    Particular = t.particular,
+                    ParticularID = t.ParticularID,
+                    Mode = t.Mode,
                     Amount = t.Amount.ToString()
                 }).ToList();
                 listView.IsVisible = true;
