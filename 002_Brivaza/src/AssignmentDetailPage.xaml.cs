@@ -127,7 +127,7 @@ namespace Brivaza
             string[] listitems = ((Label)sender).ClassId.Split(',');
             foreach (var item in listitems)
             {
-                await Launcher.OpenAsync(new Uri(SessionHelpers.CurrentSchoolUrl + "/Uploads/StudentHomework/" + item.Trim()));
+                await Launcher.OpenAsync(new Uri(SessionHelpers.CurrentSchoolUrl + (type_id == "1" ? "/Uploads/Student/StudentHomeworks/" : type_id == "2" ? "/Uploads/Student/StudentActivity/" : "/Uploads/Student/StudentProject/") + item.Trim()));
             }
               
         }

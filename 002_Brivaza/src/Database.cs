@@ -808,11 +808,11 @@ namespace Brivaza
 
         #region StudentGoogleMeetings
         /// <summary>
-        /// The query reads the whole table and applies no filter.
+        /// Both keys must match, so another year's or another student's meetings are not returned.
         /// </summary>
         public Task<List<GoogleMeetings>> GetStudentGoogleMeetingsByIdAsync(string ACID, string STDID)
         {
-            return _database.Table<GoogleMeetings>().ToListAsync();
+            return _database.Table<GoogleMeetings>().Where(t => t.StudentID == STDID && t.AcademicYearID == ACID).ToListAsync();
         }
 
         public Task<int> SaveStudentGoogleMeetingsAsync(GoogleMeetings students)

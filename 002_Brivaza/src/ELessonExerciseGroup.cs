@@ -82,10 +82,10 @@ namespace Brivaza
         public static ObservableCollection<ELessonExerciseGroup> All { get; private set; }
 
         /// <summary>
-        /// Runs once, on first use of the type, so All reflects eLessonExercises as loaded at that
-        /// moment; after Clears, All stays null because this constructor does not run again.
+        /// Rebuilds All from ELessonExercisePage.eLessonExercises, which the page calls right after
+        /// setting them.
         /// </summary>
-        static ELessonExerciseGroup()
+        public static void Load()
         {
             var subjects = new ObservableCollection<ELessonExerciseGroup>();
 

@@ -18,6 +18,7 @@ namespace Brivaza
         {
             InitializeComponent();
             eLessonExercises = eLessonExerciseItems;
+            ELessonExerciseGroup.Load();
             GroupedView.ItemSelected += ListView_ItemSelected;
         }
 

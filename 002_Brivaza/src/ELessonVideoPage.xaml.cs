@@ -37,7 +37,7 @@ namespace Brivaza
                     videoslink.Add(x.ID.ToString(), x.Name);
                 videoDescription = videoDescription + "\r\n\r\n" + x.Description;
             });
-            if (videoslink != null)
+            if (videoslink.Count > 0)
             {
                 pickerVideo.ItemsSource = videoslink.Values.ToArray();
                 // The toolbar starts from the first item: Notes wins when it has a description,

@@ -146,7 +146,7 @@ namespace Brivaza
                             }
                         });
 
-                        examGb = exam;
+                        examGb = new Dictionary<string, string>(exam);
 
                         if (exam != null)
                         {
@@ -403,7 +403,7 @@ namespace Brivaza
 
                     examDetails.Where(t => t.ExamCategoryID == gb_examcategoryid.Text && t.TermID == gb_termid.Text).ToList().ForEach(x =>
                     {
-                        if (!exam.ContainsKey(x.ExamID))
+                        if (!examGb.ContainsKey(x.ExamID))
                         {
                             examGb.Add(x.ExamID, x.ExamName);
                         }

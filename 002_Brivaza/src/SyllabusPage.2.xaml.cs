@@ -61,10 +61,10 @@ namespace Brivaza
 
         public static ObservableCollection<SyllabusGroup> All { private set; get; }
         /// <summary>
-        /// Runs once, on first use of SyllabusGroup, so SyllabusPage.dbstudentsubjects must already
-        /// be loaded; All is not rebuilt later.
+        /// Rebuilds All from SyllabusPage.dbstudentsubjects, which the page calls right after
+        /// loading them.
         /// </summary>
-        static SyllabusGroup()
+        public static void Load()
         {
             var groups = new ObservableCollection<SyllabusGroup>();
             foreach (var gp in SyllabusPage.dbstudentsubjects.Where(t => t.IsHeadSubject == true).ToList())

@@ -24,6 +24,7 @@ namespace Brivaza
 			base.OnAppearing();
            
             dbstudentsubjects = await App.Database.GetStudentSubjectAllByIdAsync(SessionHelpers.CurrentAcademicYearID, SessionHelpers.CurrentStudentsID);
+            SyllabusGroup.Load();
             _allGroups = SyllabusGroup.All;
             UpdateListContent();
 		}

@@ -1,6 +1,6 @@
 // Stand-in, part two: the school site (POST /api/FileUploadApp, GET /Uploads/...), the Cyvodor payment gateway
 // (request page, signed status XML, pay call for tests, return address page) and the live-class server (BigBlueButton
-// getMeetingInfo/getRecordings with SHA-1 checksum, room page at /). Rules in contracts.md; data from seed.json.
+// getMeetingInfo/getRecordings with SHA-1 checksum, room page at /). Data from seed.json.
 using System;
 using System.Collections.Generic;
 using System.IO;

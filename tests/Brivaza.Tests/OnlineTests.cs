@@ -21,6 +21,7 @@ namespace Brivaza.Tests
         {
             OpenTile("S Meet");
             Assert.Contains("Class 5A EVS", Show());
+            Assert.Contains(" 00:40:00 | Scheduled", Show());
             Assert.Contains(App.Database.GetOnlineClassByStudentIdAsync("101").Result, c => c.RoomID == "10_05-30");
 
             Phone.Select("listView", 0);
@@ -49,6 +50,16 @@ namespace Brivaza.Tests
             Show();
             Phone.Tap("#" + Phone.Items.Last(i => i.Kind == "tap").Number);
             Assert.Contains("Aarav Kumar Sharma | " + comment, Show());
+
+            // The next day's lesson has no videos and its own exercise.
+            Phone.Back();
+            Phone.SetDate("startDatePicker", new DateTime(2026, 12, 15));
+            Phone.Tap("btnSession");
+            Phone.Select("listView", 0);
+            Phone.Tap("Exercise");
+            string screen = Show();
+            Assert.Contains("Decimal check", screen);
+            Assert.DoesNotContain("Quick quiz", screen);
         }
 
         [Fact]
@@ -72,6 +83,13 @@ namespace Brivaza.Tests
             Phone.Select("listView", 1);
             Phone.Select("listView", 0);
             Assert.Equal(new[] { "https://meet.example/abc-defg-hij" }, Launcher.OpenedAddresses.Skip(opened));
+
+            // A year with no meetings lists none.
+            Phone.Back();
+            Phone.Tap("tbiAcademicYear");
+            Phone.Answer("2025-2026");
+            Phone.Tap("G Meet");
+            Assert.DoesNotContain("Reading session", Show());
         }
 
         [Fact]

@@ -79,6 +79,17 @@ namespace Brivaza.Tests
             Assert.Contains("54 | Geometry | MAT5-G", screen);
             Phone.Tap(button);
             Assert.DoesNotContain("Arithmetic", Show());
+
+            // Another student's subjects once the student is switched.
+            Phone.Back();
+            Phone.Tap("lblSiblingName");
+            Phone.Select("listView", 1);
+            Phone.Back();
+            Phone.Menu();
+            Phone.Tap("Syllabus");
+            screen = Show();
+            Assert.Contains("Science - 2 sub-subjects", screen);
+            Assert.DoesNotContain("Mathematics", screen);
         }
     }
 
@@ -152,6 +163,9 @@ namespace Brivaza.Tests
             Assert.Equal(new[] { "Continuous Assessment", "Term Exam" }, Choices("pickerFinalExamCategory"));
             Phone.Pick("pickerCATerm", 0);
             Phone.Pick("pickerCAExamCategory", 0);
+            // A Grade Book choice with no exams leaves the CA exams as they are.
+            Phone.Pick("pickerGbTerm", 1);
+            Phone.Pick("pickerGbExamCategory", 1);
             Phone.Pick("pickerCAExam", 0);
             string report = Report("btnCAReport", "CA_101_");
             Assert.Contains("Continuous Assessment Report - 2026-2027", report);
@@ -267,12 +281,11 @@ namespace Brivaza.Tests
                 Phone.Back();
                 Phone.Tap("btnGetAssignments");
                 Assert.Contains("Fractions worksheet | Subject : Mathematics | Posted By : Meera Iyer | Posted On : 10/12/2026 | Submitted", Show());
-                // The submitted file's name, as the detail page's attachment link opens it.
+                // The detail page's attachment link opens the submitted file.
                 Phone.Select("listView", 1);
                 Phone.Tap("lblFilepathStudent");
-                string name = Path.GetFileName(Launcher.OpenedAddresses.Last());
                 using var http = new HttpClient();
-                Assert.Equal(content, http.GetStringAsync(Server.Url + "/Uploads/Student/StudentHomeworks/" + name).Result);
+                Assert.Equal(content, http.GetStringAsync(Launcher.OpenedAddresses.Last()).Result);
             }
             finally { Environment.SetEnvironmentVariable("BRIVAZA_PICK_PHOTO", null); }
         }
