@@ -66,7 +66,7 @@ namespace Brivaza
                 // string; text made only of spaces passes this check.
                 if(txtHWMasterID.Text != "" && txtComments.Text != "" && txtDescription.Text != "")
                 {
-                    var multipartFormDataContent = new MultipartFormDataContent();
+                    using var multipartFormDataContent = new MultipartFormDataContent();
                     Dictionary<string, string> postData = new Dictionary<string, string>();
                     postData.Add("SchoolID", SessionHelpers.CurrentSchoolID);
                     postData.Add("Extension", Path.GetExtension(_mediaFile.Path));
@@ -90,9 +90,9 @@ namespace Brivaza
                       // into the part's header already quoted.
                       multipartFormDataContent.Add(new StreamContent(_mediaFile.GetStream()), "\"file\"", "\"" + _mediaFile.Path + "\"");
                     multipartFormDataContent.Add(theContent1);
-                    var streamingClient = new HttpClient();
+                    using var streamingClient = new HttpClient();
                     string requestUri1 = SessionHelpers.CurrentSchoolUrl + "/api/FileUploadApp";
-                    var res = await streamingClient.PostAsync(requestUri1, multipartFormDataContent); string response = await res.Content.ReadAsStringAsync();
+                    var res = await streamingClient.PostAsync(requestUri1, multipartFormDataContent); string response = await res.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
                     // The upload reply is cut by two characters at each end before it is passed
                     // on, so a 20-character reply yields the 16 characters from index 2.
                     await WebApi.PostAssignmentOfStudent(txtComments.Text.Trim(),txtDescription.Text.Trim(),response.Substring(2,response.Length-4),txtHWMasterID.Text.Trim(), type_id,"");
@@ -100,7 +100,8 @@ namespace Brivaza
             }
             catch(Exception)
             {
-
+                // No picked photo, a failed upload or a short reply: nothing was submitted.
+                await DisplayAlert("Something went wrong", "Please try again after sometime", "Okay");
             }
             
         }

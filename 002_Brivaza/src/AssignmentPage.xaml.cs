@@ -17,6 +17,8 @@ namespace Brivaza
             { "2", "Activity" },
             { "3", "Project" }
         };
+        // The type key of the listed items, kept apart from the picker, which may change after Get.
+        string listType = "";
         public AssignmentPage()
         {
             InitializeComponent();
@@ -37,9 +39,9 @@ namespace Brivaza
                 return;
 
             var item = (StudentAssignmentViewModel)e.SelectedItem;
-            // The type key is passed so the detail page reads the same homework, activity or
-            // project fields.
-            await Navigation.PushAsync(new AssignmentDetailPage(item, lblType.Text));
+            // The type key of the list is passed so the detail page reads the same homework,
+            // activity or project fields.
+            await Navigation.PushAsync(new AssignmentDetailPage(item, listType));
             ((ListView)sender).SelectedItem = null;
         }
 
@@ -96,6 +98,7 @@ namespace Brivaza
                                                 Status = t.Status,
                                                 StatusColor = (t.Status == "Submitted" ? "#008000" : "#FF0000")
                                             }).ToList();
+                    listType = lblType.Text;
                     listView.IsVisible = true;
                     activityLoader.IsVisible = false;
                 }

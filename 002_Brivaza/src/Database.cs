@@ -31,6 +31,7 @@ namespace Brivaza
                 _database.CreateTableAsync<StudentAttendance>().Wait();
                 _database.CreateTableAsync<StudentHoliday>().Wait();
                 _database.CreateTableAsync<StudentSubjects>().Wait();
+                _database.CreateTableAsync<StudentTimeTableMaster>().Wait();
                 _database.CreateTableAsync<StudentTimeTableDetails>().Wait();
                 _database.CreateTableAsync<StudentFeeStructure>().Wait();
                 _database.CreateTableAsync<StudentFeeCollection>().Wait();
@@ -62,6 +63,7 @@ namespace Brivaza
             _database.DropTableAsync<StudentAttendance>().Wait();
             _database.DropTableAsync<StudentHoliday>().Wait();
             _database.DropTableAsync<StudentSubjects>().Wait();
+            _database.DropTableAsync<StudentTimeTableMaster>().Wait();
             _database.DropTableAsync<StudentTimeTableDetails>().Wait();
             _database.DropTableAsync<StudentFeeStructure>().Wait();
             _database.DropTableAsync<StudentFeeCollection>().Wait();

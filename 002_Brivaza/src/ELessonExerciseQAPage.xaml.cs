@@ -32,7 +32,7 @@ namespace Brivaza
             TrueOrFalse.IsVisible = false;
             MTF.IsVisible = false;
             // Latest saved answer for this question, or null if the student never answered it;
-            // only the MCQ section uses it.
+            // the MCQ and descriptive sections use it.
             var x = eLesson.ELessonExerciseAnswerDetails.Where(t => t.QuestionID == eLesson.QuestionID).LastOrDefault();
             if (eLesson.ELessonExerciseHeader.Type == 1)
             {
@@ -54,16 +54,15 @@ namespace Brivaza
                         if (x.AnswerID != null && x.AnswerID == eLesson.ELessonOptionDetails[0].AnswerID)
                         {
                             mcq1.TextColor = Color.Red;
+                            // Checking the radio button raises OnRadioButtonCheckedChanged1, so
+                            // mcqvalue then holds the AnswerID the student picked earlier.
+                            mcq1.IsChecked = true;
                         }
                         // This check runs after the red one, so a chosen option that is also
                         // correct ends up green; red stays only on a wrong choice.
                         if (eLesson.ELessonOptionDetails[0].IsAnswer)
                         {
                             mcq1.TextColor = Color.Green;
-                            // Checking the radio button raises OnRadioButtonCheckedChanged1, so
-                            // mcqvalue then holds this option's AnswerID, not the one the student
-                            // picked earlier.
-                            mcq1.IsChecked = true;
                         }
                     }
                 }
@@ -77,11 +76,11 @@ namespace Brivaza
                         if (x.AnswerID != null && x.AnswerID == eLesson.ELessonOptionDetails[1].AnswerID)
                         {
                             mcq2.TextColor = Color.Red;
+                            mcq2.IsChecked = true;
                         }
                         if (eLesson.ELessonOptionDetails[1].IsAnswer)
                         {
                             mcq2.TextColor = Color.Green;
-                            mcq2.IsChecked = true;
                         }
                     }
                 }
@@ -95,11 +94,11 @@ namespace Brivaza
                         if (x.AnswerID != null && x.AnswerID == eLesson.ELessonOptionDetails[2].AnswerID)
                         {
                             mcq3.TextColor = Color.Red;
+                            mcq3.IsChecked = true;
                         }
                         if (eLesson.ELessonOptionDetails[2].IsAnswer)
                         {
                             mcq3.TextColor = Color.Green;
-                            mcq3.IsChecked = true;
                         }
                     }
                 }
@@ -113,11 +112,11 @@ namespace Brivaza
                         if (x.AnswerID != null && x.AnswerID == eLesson.ELessonOptionDetails[3].AnswerID)
                         {
                             mcq4.TextColor = Color.Red;
+                            mcq4.IsChecked = true;
                         }
                         if (eLesson.ELessonOptionDetails[3].IsAnswer)
                         {
                             mcq4.TextColor = Color.Green;
-                            mcq4.IsChecked = true;
                         }
                     }
                 }
@@ -131,11 +130,11 @@ namespace Brivaza
                         if (x.AnswerID != null && x.AnswerID == eLesson.ELessonOptionDetails[4].AnswerID)
                         {
                             mcq5.TextColor = Color.Red;
+                            mcq5.IsChecked = true;
                         }
                         if (eLesson.ELessonOptionDetails[4].IsAnswer)
                         {
                             mcq5.TextColor = Color.Green;
-                            mcq5.IsChecked = true;
                         }
                     }
                 }
@@ -149,11 +148,11 @@ namespace Brivaza
                         if (x.AnswerID != null && x.AnswerID == eLesson.ELessonOptionDetails[5].AnswerID)
                         {
                             mcq6.TextColor = Color.Red;
+                            mcq6.IsChecked = true;
                         }
                         if (eLesson.ELessonOptionDetails[5].IsAnswer)
                         {
                             mcq6.TextColor = Color.Green;
-                            mcq6.IsChecked = true;
                         }
                     }
                 }
@@ -164,9 +163,9 @@ namespace Brivaza
                 DescriptiveQuestion.Text = eLesson.Question;
                 if (IsAlreadyAttended)
                 {
-                    // Shows the DescriptiveAnswer of the first answer detail in the list when the
-                    // question was attended before.
-                    txtAnswer.Text = eLesson.ELessonExerciseAnswerDetails.FirstOrDefault().DescriptiveAnswer;
+                    // Shows the student's latest DescriptiveAnswer to this question when it was
+                    // attended before.
+                    txtAnswer.Text = x?.DescriptiveAnswer;
                 }
             }
             else if (eLesson.ELessonExerciseHeader.Type == 3)

@@ -53,16 +53,17 @@ namespace Brivaza
             if (links != null && links.Count > 0)
             {
                 pickerYoutube.ItemsSource = links.Values.ToArray();
-                // The initial toolbar and video come from the first item of the list as given,
-                // which may not be the first entry shown in the picker.
-                if (eLessonLinkItems.FirstOrDefault().Description != null && eLessonLinkItems.FirstOrDefault().Description != "")
+                // The initial toolbar and video come from the first item with a link, the first
+                // entry shown in the picker.
+                var firstLink = eLessonLinkItems.First(t => t.Link != null && t.Link != "");
+                if (firstLink.Description != null && firstLink.Description != "")
                 {
                     toolbarItemn.Text = "Notes";
                     toolbarItemn.IconImageSource = "baseline_history_edu_white_18.png";
                     toolbarItemn.Clicked += OpenNotes;
                     ToolbarItems.Add(toolbarItemn);
                 }
-                else if (eLessonLinkItems.FirstOrDefault().PDFID != null && eLessonLinkItems.FirstOrDefault().PDFID != "")
+                else if (firstLink.PDFID != null && firstLink.PDFID != "")
                 {
 
                     toolbarItemp.Text = "PDF";
@@ -81,7 +82,7 @@ namespace Brivaza
                        "<iframe style='position: absolute;  left: 0; width: 100%; height: 100%;" +
                                    "top: 50%;-ms-transform: translateY(-50%);" +
                                     "transform: translateY(-50%);'" +
-                   " src='https://www.youtube.com/embed/" + ExtractVideoIdFromUri(new Uri(eLessonLinkItems.FirstOrDefault().Link)) + "?rel=0&modestbranding=1&autohide=1&autoplay=1&showinfo=0'" +
+                   " src='https://www.youtube.com/embed/" + ExtractVideoIdFromUri(new Uri(firstLink.Link)) + "?rel=0&modestbranding=1&autohide=1&autoplay=1&showinfo=0'" +
 
                                          " frameborder='0' allowfullscreen>" +
                                      "</iframe>" +

@@ -73,6 +73,8 @@ namespace Brivaza
 
                         }).ToList();
                         activityLoader.IsVisible = false;
+                        listView.IsVisible = true;
+                        lblNoData.IsVisible = false;
                     }
                     else
                     {
@@ -99,6 +101,8 @@ namespace Brivaza
 
                         }).ToList();
                         activityLoader.IsVisible = false;
+                        listView.IsVisible = true;
+                        lblNoData.IsVisible = false;
                     }
                     else
                     {
@@ -113,6 +117,8 @@ namespace Brivaza
 
             catch (Exception)
             {
+                activityLoader.IsVisible = false;
+                await DisplayAlert("Something went wrong", "Please try again after sometime", "Okay");
             }
         }
 

@@ -11,6 +11,7 @@ namespace Brivaza
     {
         Dictionary<string, string> particular_list = new Dictionary<string, string>();
         string Mode = "";
+        string SelectedMode = "";
         /// <summary>
         /// particulars is passed straight to the fee lookup, and modes selects which fee grouping
         /// is requested.
@@ -21,6 +22,7 @@ namespace Brivaza
             activityLoader.IsVisible = false;
             particular_list = particulars;
             Mode = modes;
+            SelectedMode = modes;
             btnProceed.Clicked += BtnProceed_Clicked;
         }
         private void BtnProceed_Clicked(object sender, EventArgs e)
@@ -59,16 +61,15 @@ namespace Brivaza
             }
             catch(Exception)
             {
-
+                DisplayAlert("Something went wrong", "Please try again after sometime", "Okay");
             }
         }
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            // Mode is overwritten with its mapped value, so on a later appearance (such as after
-            // the payment modal closes) the already-mapped value matches no case and becomes
-            // "TermEachFee".
-            switch (Mode)
+            // Mode is mapped from the mode chosen on the payment page, so a later appearance (such
+            // as after the payment modal closes) maps the same value again.
+            switch (SelectedMode)
             {
                 case "StudentFeeWiseCurrentMonth":
                     Mode = "Fee";

@@ -34,7 +34,8 @@ namespace Brivaza
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            // The loader stays visible until a read finds rows or the second read finds none.
+            // The loader stays visible until a read finds rows, the second read finds none or a read
+            // fails.
             activityLoader.IsVisible = true;
             try
             {
@@ -78,6 +79,8 @@ namespace Brivaza
                                                     FeeName = t.FeesName
                                                 }).ToList();
                         activityLoader.IsVisible = false;
+                        listView.IsVisible = true;
+                        lblNoData.IsVisible = false;
                     }
                     else
                     {
@@ -91,7 +94,8 @@ namespace Brivaza
             }
             catch (Exception)
             {
-
+                activityLoader.IsVisible = false;
+                await DisplayAlert("Something went wrong", "Please try again after sometime", "Okay");
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -18,7 +19,11 @@ namespace Brivaza
 
         async void BtnReset_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new ForgotPasswordResetPage(), false);
+            // Update ends the walk: the Send and Verify pages leave the stack and the login page
+            // shows again.
+            foreach (var page in Navigation.NavigationStack.Where(p => p is ForgotPasswordPage || p is ForgotPasswordVerifyPage).ToList())
+                Navigation.RemovePage(page);
+            await Navigation.PopAsync(false);
         }
     }
 }

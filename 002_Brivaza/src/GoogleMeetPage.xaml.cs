@@ -114,6 +114,8 @@ namespace Brivaza
                                     && DateTime.Now < s.EndTime ? true : false
                         }).OrderByDescending(t => t.IsVisible).ThenBy(t => t.StartTime).ToList();
                         activityLoader.IsVisible = false;
+                        listView.IsVisible = true;
+                        lblNoData.IsVisible = false;
                     }
                     else
                     {
@@ -127,7 +129,8 @@ namespace Brivaza
             }
             catch (Exception ex)
             {
-
+                activityLoader.IsVisible = false;
+                await DisplayAlert("Something went wrong", "Please try again after sometime", "Okay");
             }
 
         }

@@ -34,8 +34,8 @@ namespace Brivaza
             //Set Page Title To School Name                
                     List<School> _Schools = await App.Database.GetSchoolAllAsync();
                 // Replaces the XAML title each time the page appears.
-                this.Title = _Schools.FirstOrDefault().SchoolName.ToUpperInvariant();
-                    SessionHelpers.CurrentSchoolID = _Schools.FirstOrDefault().SchoolID;              
+                this.Title = _Schools.LastOrDefault().SchoolName.ToUpperInvariant();
+                    SessionHelpers.CurrentSchoolID = _Schools.LastOrDefault().SchoolID;              
         }
     }
 }

@@ -39,8 +39,7 @@ namespace Brivaza
             {
 
                  // Runs on every appearance, so returning from the live class repeats the server
-                 // calls. Any exception here leaves the join button hidden, same as a meeting that
-                 // does not exist.
+                 // calls. An exception here leaves the join button hidden and says so.
                  MeetingInfoResponse response = _bbb.GetMeetingInfo(onlineclass.RoomID, onlineclass.AttendeePwd);
                 List<Recording> rec = _bbb.GetRecordings(onlineclass.RoomID);
                 // Only an exact "SUCCESS" return code shows the join button; the frame starts
@@ -54,7 +53,7 @@ namespace Brivaza
             }
             catch(Exception ex)
             {
-
+                DisplayAlert("Something went wrong", "Please try again after sometime", "Okay");
             }
         }
         async void OnTapGestureRecognizerTapped(object sender, EventArgs args)

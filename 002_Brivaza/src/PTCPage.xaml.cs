@@ -74,12 +74,12 @@ namespace Brivaza
                             StaffImageID = SessionHelpers.CurrentSchoolUrl + "/Uploads/Staff/Profile/" + t.StaffImageID
 
                         }).ToList();
+                        listView.IsVisible = true;
                     }
                     else
                     {
-                        // Hidden only when the store is still empty after the refresh; nothing
-                        // here shows it again, so a later non-empty load depends on this page
-                        // being created anew.
+                        // Hidden only when the store is still empty after the refresh; a later
+                        // non-empty load shows it again.
                         listView.IsVisible = false;
                     }
 
@@ -87,7 +87,7 @@ namespace Brivaza
             }
             catch (Exception)
             {
-               
+                await DisplayAlert("Something went wrong", "Please try again after sometime", "Okay");
             }
         }
         async void NewChat(object sender, EventArgs e)

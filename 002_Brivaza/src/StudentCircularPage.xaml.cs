@@ -73,6 +73,8 @@ namespace Brivaza
                             IsFileVisible = t.FilePath != null && t.FilePath != "" ? true : false
                         }).ToList();
                         activityLoader.IsVisible = false;
+                        listView.IsVisible = true;
+                        lblNoData.IsVisible = false;
                     }
                     else
                     {
@@ -87,7 +89,8 @@ namespace Brivaza
             }
             catch (Exception EX)
             {
-
+                activityLoader.IsVisible = false;
+                await DisplayAlert("Something went wrong", "Please try again after sometime", "Okay");
             }
 
         }

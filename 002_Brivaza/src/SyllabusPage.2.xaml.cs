@@ -55,7 +55,7 @@ namespace Brivaza
         public SyllabusGroup(string title, string shortName, bool expanded = true)
         {
             Title = title;
-            ShortName = "";
+            ShortName = shortName;
             Expanded = expanded;
         }
 

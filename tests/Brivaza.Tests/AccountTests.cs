@@ -86,9 +86,12 @@ namespace Brivaza.Tests
             Assert.IsType<ForgotPasswordVerifyPage>(Phone.Screen());
             Phone.Tap("btnVerify");
             Assert.IsType<ForgotPasswordResetPage>(Phone.Screen());
+            // Update ends the walk on the login page, with nothing of the walk left to go back to.
             Phone.Tap("btnReset");
-            Assert.IsType<ForgotPasswordResetPage>(Phone.Screen());
+            Assert.IsType<MainPage>(Phone.Screen());
             Assert.Null(Phone.PendingDialog);
+            Phone.Back();
+            Assert.IsType<FirmSelectPage>(Phone.Screen());
         }
 
         [Fact]

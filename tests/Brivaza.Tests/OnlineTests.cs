@@ -30,6 +30,14 @@ namespace Brivaza.Tests
             Assert.Contains("lblRoomName: Room Name : Class 5A Mathematics", Show());
             Phone.Tap("btnJoinRoom");
             Assert.IsType<LiveClassPage>(Phone.Screen());
+
+            // Each class joins its own room of the school.
+            Phone.Back();
+            Phone.Back();
+            Phone.Select("listView", 1);
+            Phone.Tap("btnJoinRoom");
+            var room = (HtmlWebViewSource)((WebView)((ContentPage)Phone.Screen()).Content).Source;
+            Assert.Contains(Server.Url + "/?m=demo&mn=room-5a-evs&", room.Html);
         }
 
         [Fact]
@@ -70,6 +78,26 @@ namespace Brivaza.Tests
             Assert.Equal("You got 0.0 marks.", Answer("Quick quiz", "3/6 is equal to", "mcq2", "btnMcqSubmit"));
             Assert.Equal("You got 1.0 marks.", Answer("True or false", "2/5 is greater than 3/5.", "tf2", "btnTfSubmit"));
             Assert.Equal("You got 0.0 marks.", Answer("True or false", "2/5 is greater than 3/5.", "tf1", "btnTfSubmit"));
+            foreach (var (question, answer) in new[] { ("What is a proper fraction?", "The numerator is less than the denominator."),
+                ("What is an improper fraction?", "The numerator is greater than the denominator.") })
+            {
+                OpenQuestion("Explain", question);
+                Phone.Type("txtAnswer", answer);
+                Phone.Tap("btnDescriptiveSubmit");
+                Phone.Answer("Okay");
+                Phone.Back();
+            }
+
+            // Reopened, a question shows the student's own answer, and submitting again sends the choice made.
+            Phone.Back();
+            Phone.Select("listView", 0);
+            Phone.Tap("Exercise");
+            OpenQuestion("Explain", "What is an improper fraction?");
+            Assert.Contains("txtAnswer: \"The numerator is greater than the denominator.\"", Show());
+            Phone.Back();
+            OpenQuestion("Quick quiz", "3/6 is equal to");
+            Phone.Tap("btnMcqSubmit");
+            Assert.Equal("You got 0.0 marks.", Phone.PendingDialog?.Message);
         }
 
         [Fact]
@@ -176,6 +204,18 @@ namespace Brivaza.Tests
         /// <summary>On the Exercise tab: opens the group if closed, the question, chooses an answer and submits; the alert's message.</summary>
         string Answer(string group, string question, string choice, string submit)
         {
+            OpenQuestion(group, question);
+            Phone.Check(choice);
+            Phone.Tap(submit);
+            string message = Phone.PendingDialog?.Message;
+            Phone.Answer("Okay");
+            Phone.Back();
+            return message;
+        }
+
+        /// <summary>On the Exercise tab: opens the group if closed, then the question.</summary>
+        void OpenQuestion(string group, string question)
+        {
             Show();
             var header = Phone.Items.Where(i => i.Kind == "label" && i.Text == group).Single();
             var toggle = Phone.Items[header.Number];
@@ -183,12 +223,6 @@ namespace Brivaza.Tests
                 Phone.Tap("#" + toggle.Number);
             Show();
             Phone.Tap("#" + Phone.Items.First(i => i.Kind == "row" && i.Text.StartsWith(question)).Number);
-            Phone.Check(choice);
-            Phone.Tap(submit);
-            string message = Phone.PendingDialog?.Message;
-            Phone.Answer("Okay");
-            Phone.Back();
-            return message;
         }
     }
 }

@@ -276,6 +276,9 @@ namespace Brivaza.Tests
                 Assert.Contains("lblHomework: Solve exercise 4.2, questions 1 to 10.", Show());
                 Phone.Type("txtComments", "done");
                 Phone.Type("txtDescription", "my work");
+                // Without a picked photo nothing is submitted, and the student is told so.
+                Phone.Tap("Submit");
+                Assert.Equal("Something went wrong", AlertTitle());
                 Phone.Tap("Upload Files");
                 Phone.Tap("Submit");
                 Phone.Back();
@@ -311,6 +314,14 @@ namespace Brivaza.Tests
             screen = Show();
             Assert.Contains("Water cycle model", screen);
             Assert.DoesNotContain("Leaf collection", screen);
+
+            // A homework listed before the picker changes stays a homework: its file is in the homework folder.
+            Phone.Pick("pickerType", 0);
+            Phone.Tap("btnGetAssignments");
+            Phone.Pick("pickerType", 1);
+            Phone.Select("listView", 0);
+            Phone.Tap("lblFilepathStudent");
+            Assert.Equal(Server.Url + "/Uploads/Student/StudentHomeworks/essay-101.jpg", Launcher.OpenedAddresses.Last());
         }
     }
 
@@ -341,6 +352,27 @@ namespace Brivaza.Tests
             Phone.Back();
             Phone.Back();
             Assert.Contains("Rahul Verma | Hi", Show());
+
+            // With no threads stored (signed out and in again) and none in 2025-2026, the empty list
+            // shows the thread started from it.
+            Phone.Back();
+            Phone.Menu();
+            Phone.Tap("btnLogout");
+            Phone.Type("tbxFirm", "demo");
+            Phone.Tap("btnVerify");
+            Phone.Type("tbxUsername", "parent1");
+            Phone.Type("tbxPassword", "pass123");
+            Phone.Tap("btnLogin");
+            Phone.Tap("tbiAcademicYear");
+            Phone.Answer("2025-2026");
+            Phone.Tap("PTC");
+            Assert.DoesNotContain("row listView.0", Show());
+            Phone.Tap("New Chat");
+            Phone.Select("listView", 1);
+            Phone.Answer("Okay");
+            Phone.Back();
+            Phone.Back();
+            Assert.Contains("row listView.0: Rahul Verma | Hi", Show());
         }
     }
 }
