@@ -21,7 +21,6 @@ namespace Brivaza
             InitializeComponent();
             activityLoader.IsVisible = false;
             particular_list = particulars;
-            Mode = modes;
             SelectedMode = modes;
             btnProceed.Clicked += BtnProceed_Clicked;
         }
