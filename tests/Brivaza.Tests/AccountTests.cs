@@ -212,12 +212,7 @@ namespace Brivaza.Tests
             CGlobal.website_url_api = OtherServer.Value;
             try
             {
-                Phone.Type("tbxFirm", "demo");
-                Phone.Tap("btnVerify");
-                Phone.Type("tbxUsername", user);
-                Phone.Type("tbxPassword", "pass123");
-                Phone.Tap("btnLogin");
-                Assert.IsType<DashboardPage>(Phone.Screen());
+                LogIn(user);
             }
             finally
             {

@@ -36,9 +36,15 @@ namespace Brivaza.Tests
         protected void SignIn()
         {
             StartSignedOut();
+            LogIn();
+        }
+
+        /// <summary>From FirmSelectPage, finds the school and signs in as user: the dashboard.</summary>
+        protected void LogIn(string user = "parent1")
+        {
             Phone.Type("tbxFirm", "demo");
             Phone.Tap("btnVerify");
-            Phone.Type("tbxUsername", "parent1");
+            Phone.Type("tbxUsername", user);
             Phone.Type("tbxPassword", "pass123");
             Phone.Tap("btnLogin");
             Assert.IsType<DashboardPage>(Phone.Screen());

@@ -358,11 +358,7 @@ namespace Brivaza.Tests
             Phone.Back();
             Phone.Menu();
             Phone.Tap("btnLogout");
-            Phone.Type("tbxFirm", "demo");
-            Phone.Tap("btnVerify");
-            Phone.Type("tbxUsername", "parent1");
-            Phone.Type("tbxPassword", "pass123");
-            Phone.Tap("btnLogin");
+            LogIn();
             Phone.Tap("tbiAcademicYear");
             Phone.Answer("2025-2026");
             Phone.Tap("PTC");
