@@ -118,10 +118,10 @@ namespace Cyvodor.model
         }
 
         /// <summary>
-        /// HMAC-SHA512 keyed with the request key; null parts add nothing. Output is 128 lowercase
+        /// HMAC-SHA512 keyed with the given key; null parts add nothing. Output is 128 lowercase
         /// hex characters, for example byte 0xAB gives "ab".
         /// </summary>
-        private String GenerateSignature(String[] p, string salt)
+        private String GenerateSignature(String[] p, string key)
         {
             String inputString = "";
             for (int i = 0; i < p.Length; i++)
@@ -130,9 +130,9 @@ namespace Cyvodor.model
             }
 
             byte[] inputBytes = UTF8Encoding.UTF8.GetBytes(inputString);
-            byte[] bytes = UTF8Encoding.UTF8.GetBytes(salt);
+            byte[] keyBytes = UTF8Encoding.UTF8.GetBytes(key);
             var algorithm = WinRTCrypto.MacAlgorithmProvider.OpenAlgorithm(MacAlgorithm.HmacSha512);
-            var hash = algorithm.CreateHash(bytes);
+            var hash = algorithm.CreateHash(keyBytes);
             hash.Append(inputBytes);
             byte[] result = hash.GetValueAndReset();
 
@@ -191,9 +191,8 @@ namespace Cyvodor.model
         {
             foreach (XNode node in doc.DescendantNodes())
             {
-                if (node is XElement)
+                if (node is XElement element)
                 {
-                    XElement element = (XElement)node;
                     if (element.Name.LocalName.Equals(elementName))
                         return element;
                 }
