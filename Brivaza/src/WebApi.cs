@@ -1,390 +1,603 @@
 using System;
 using System.Collections.Generic;
-using Newtonsoft.Json;
+using System.Net.Http;
+using Xamarin.Essentials;
+using Xamarin.Forms;
 
 namespace Brivaza
 {
-    /// <summary>
-    /// Reply for the e-lesson session list; the sessions arrive in "results", the rest comes from
-    /// WebApiDefault.
-    /// </summary>
-    public class WebApiElessionSession: WebApiDefault
+    public static class WebApi
     {
-        [JsonProperty("results")]
-        public List<ElessionSessionItem> results { get; set; }
-    }
-
-    /// <summary>
-    /// One session row. The three counts come from the server as they are and are never recomputed
-    /// from the lesson detail.
-    /// </summary>
-    public class ElessionSessionItem
-    {
-        [JsonProperty("SessionID")]
-        public long SessionID { get; set; }
-
-        [JsonProperty("SessionName")]
-        public string SessionName { get; set; }
-
-        [JsonProperty("VideoAudioCount")]
-        public int VideoAudioCount { get; set; }
-
-        [JsonProperty("ExternalLinkCount")]
-        public int ExternalLinkCount { get; set; }
-
-        [JsonProperty("ExerciseCount")]
-        public int ExerciseCount { get; set; }
-
-        /// <summary>
-        /// UploadID is the key used to fetch the lesson detail and to tie comments, links and
-        /// exercise headers back to this session.
-        /// </summary>
-        [JsonProperty("UploadID")]
-        public long UploadID { get; set; }
-
-        [JsonProperty("StaffName")]
-        public string StaffName { get; set; }
-
-        [JsonProperty("SubjectName")]
-        public string SubjectName { get; set; }
-
-        [JsonProperty("ChapterName")]
-        public string ChapterName { get; set; }
-    }
-
-
-    /// <summary>
-    /// Here "results" is a single object, not a list as in the session reply, so the two reply
-    /// types cannot share one results type.
-    /// </summary>
-    public class WebApiElesson : WebApiDefault
-    {
-        [JsonProperty("results")]
-        public ElessonItem results { get; set; }
-    }
-
-    /// <summary>
-    /// Each list is filled from a JSON key whose name differs from the property name; renaming a
-    /// property is safe, changing a JsonProperty string is not. A list is null when its key is
-    /// absent.
-    /// </summary>
-    public class ElessonItem
-    {
-        [JsonProperty("UploadMaterialViewModel")]
-        public List<UploadMaterialItem> UploadMaterialItem { get; set; }
-
-        [JsonProperty("ELessonCommentViewModel")]
-        public List<ELessonCommentItem> ELessonCommentItem { get; set; }
-
-        [JsonProperty("ELessonLinkViewModel")]
-        public List<ELessonLinkItem> ELessonLinkItem { get; set; }
-
-        [JsonProperty("ELessonExerciseViewModel")]
-        public List<ELessonExerciseItem> ELessonExerciseItem { get; set; }
-    }
-
-    public class UploadMaterialItem
-    {
-        [JsonProperty("ID")]
-        public long ID { get; set; }
-
-        [JsonProperty("UploadID")]
-        public long UploadID { get; set; }
-
-        [JsonProperty("SectionID")]
-        public long SectionID { get; set; }
-
-        /// <summary>
-        /// These media and PDF ids are strings, not numbers like the other ids here.
-        /// </summary>
-        [JsonProperty("Aud_VidID")]
-        public string Aud_VidID { get; set; }
-
-        [JsonProperty("PDFID")]
-        public string PDFID { get; set; }
-
-        [JsonProperty("Description")]
-        public string Description { get; set; }
-
-        [JsonProperty("Name")]
-        public string Name { get; set; }
-    }
-
-    public class ELessonCommentItem
-    {
-        [JsonProperty("CommentID")]
-        public long CommentID { get; set; }
-
-        [JsonProperty("Query")]
-        public string Query { get; set; }
-
-        [JsonProperty("sendby")]
-        public string sendby { get; set; }
-
-        [JsonProperty("Reply")]
-        public string Reply { get; set; }
-
-        [JsonProperty("Replyby")]
-        public string Replyby { get; set; }
-
-        [JsonProperty("StudentID")]
-        public string StudentID { get; set; }
-
-        [JsonProperty("StudentName")]
-        public string StudentName { get; set; }
-
-
-        [JsonProperty("StaffID")]
-        public string StaffID { get; set; }
-
-        [JsonProperty("StaffName")]
-        public string StaffName { get; set; }
-
-        [JsonProperty("UploadID")]
-        public long UploadID { get; set; }
-    }
-
-    public class ELessonLinkItem
-    {
-        [JsonProperty("LinkID")]
-        public long LinkID { get; set; }
-
-        [JsonProperty("UploadID")]
-        public long UploadID { get; set; }
-
-        [JsonProperty("Link")]
-        public string Link { get; set; }
-
-        [JsonProperty("PDFID")]
-        public string PDFID { get; set; }
-
-        [JsonProperty("Description")]
-        public string Description { get; set; }
-
-        [JsonProperty("Name")]
-        public string Name { get; set; }
-    }
-
-    /// <summary>
-    /// One exercise question with its child lists. Each list may be null when the server leaves it
-    /// out.
-    /// </summary>
-    public class ELessonExerciseItem
-    {
-        [JsonProperty("QuestionID")]
-        public long QuestionID { get; set; }
-
-        [JsonProperty("Question")]
-        public string Question { get; set; }
-
-        /// <summary>
-        /// MaxMark is a decimal so part marks such as 2.5 keep their exact value.
-        /// </summary>
-        [JsonProperty("MaxMark")]
-        public decimal MaxMark { get; set; }
-
-        [JsonProperty("Keywords")]
-        public string Keywords { get; set; }
-
-        /// <summary>
-        /// Nullable, so a question with no true/false answer stays null instead of reading as
-        /// false.
-        /// </summary>
-        [JsonProperty("TrueFalseAnswer")]
-        public bool? TrueFalseAnswer { get; set; }
-
-        [JsonProperty("IsDeleted")]
-        public bool IsDeleted { get; set; }
-
-        [JsonProperty("ELessonExerciseAnswerDetails")]
-        public virtual IList<ELessonExerciseAnswerDetailItem> ELessonExerciseAnswerDetails { get; set; }
-
-        [JsonProperty("ELessonExerciseHeader")]
-        public virtual ELessonExerciseHeaderItem ELessonExerciseHeader { get; set; }
-
-        [JsonProperty("ELessonMatchFollowDetails")]
-        public virtual IList<ELessonMatchFollowDetailItem> ELessonMatchFollowDetails { get; set; }
-
-        [JsonProperty("ELessonOptionDetails")]
-        public virtual IList<ELessonOptionDetailItem> ELessonOptionDetails { get; set; }
-    }
-
-    public class ELessonExerciseHeaderItem
-    {
-        [JsonProperty("ExerciseID")]
-        public long ExerciseID { get; set; }
-
-        [JsonProperty("Title")]
-        public string Title { get; set; }
-
-        [JsonProperty("Description")]
-        public string Description { get; set; }
-
-        [JsonProperty("UploadID")]
-        public long UploadID { get; set; }
-
-        /// <summary>
-        /// Nullable; null means the server sent no type.
-        /// </summary>
-        [JsonProperty("Type")]
-        public int? Type { get; set; }
-    }
-
-    /// <summary>
-    /// One student answer. The same type is sent back by WebApiSaveAnswer.
-    /// </summary>
-    public class ELessonExerciseAnswerDetailItem
-    {
-        [JsonProperty("StudentID")]
-        public string StudentID { get; set; }
-
-        [JsonProperty("ExerciseID")]
-        public long ExerciseID { get; set; }
-
-        [JsonProperty("QuestionID")]
-        public long QuestionID { get; set; }
-
-        /// <summary>
-        /// AnswerID, MarkObtained, TrueFalseAnswer and MatchFollowingQuestionID are nullable, so
-        /// each answer fills only the fields for its own kind of question.
-        /// </summary>
-        [JsonProperty("AnswerID")]
-        public long? AnswerID { get; set; }
-
-        [JsonProperty("DescriptiveAnswer")]
-        public string DescriptiveAnswer { get; set; }
-
-        [JsonProperty("MarkObtained")]
-        public decimal? MarkObtained { get; set; }
-
-        [JsonProperty("IsVerified")]
-        public bool IsVerified { get; set; }
-
-        /// <summary>
-        /// Not nullable: a missing or null CreatedOn fails or falls back to DateTime.MinValue
-        /// instead of staying empty.
-        /// </summary>
-        [JsonProperty("CreatedOn")]
-        public DateTime CreatedOn { get; set; }
-
-        [JsonProperty("CreatedBy")]
-        public string CreatedBy { get; set; }
-
-        [JsonProperty("TrueFalseAnswer")]
-        public bool? TrueFalseAnswer { get; set; }
-
-        [JsonProperty("MatchFollowingQuestionID")]
-        public long? MatchFollowingQuestionID { get; set; }
-
-        /// <summary>
-        /// The JSON key is spelled "MatchFollowinAnswer"; it has to match the server exactly.
-        /// </summary>
-        [JsonProperty("MatchFollowinAnswer")]
-        public string MatchFollowinAnswer { get; set; }
-    }
-
-    public class ELessonMatchFollowDetailItem
-    {
-        [JsonProperty("ID")]
-        public long ID { get; set; }
-
-        [JsonProperty("QuestionID")]
-        public long QuestionID { get; set; }
-
-        [JsonProperty("Question")]
-        public string Question { get; set; }
-
-        [JsonProperty("WrongAnswer")]
-        public string WrongAnswer { get; set; }
-
-        [JsonProperty("CorrectAnswer")]
-        public string CorrectAnswer { get; set; }
-    }
-
-    public class ELessonOptionDetailItem
-    {
-        [JsonProperty("AnswerID")]
-        public long AnswerID { get; set; }
-
-        [JsonProperty("QuestionID")]
-        public long QuestionID { get; set; }
-
-        [JsonProperty("Options")]
-        public string Options { get; set; }
-
-        [JsonProperty("IsAnswer")]
-        public bool IsAnswer { get; set; }
-    }
-
-    /// <summary>
-    /// Reply listing online meetings for a student.
-    /// </summary>
-    public class WebApiGoogleMeet : WebApiDefault
-    {
-        [JsonProperty("results")]
-        public List<GoogleMeetItem> results { get; set; }
-    }
-
-    public class GoogleMeetItem
-    {
-        [JsonProperty("StudentID")]
-        public string StudentID { get; set; }
-
-        [JsonProperty("AcademicYearID")]
-        public string AcademicYearID { get; set; }
-
-        [JsonProperty("ClassID")]
-        public string ClassID { get; set; }
-
-        [JsonProperty("DivisionID")]
-        public string DivisionID { get; set; }
-
-        [JsonProperty("Subject")]
-        public string Subject { get; set; }
-
-        [JsonProperty("Summary")]
-        public string Summary { get; set; }
-
-        [JsonProperty("Description")]
-        public string Description { get; set; }
-
-        [JsonProperty("Location")]
-        public string Location { get; set; }
-
-        /// <summary>
-        /// StartTime and EndTime are not nullable, so a reply must carry both.
-        /// </summary>
-        [JsonProperty("StartTime")]
-        public DateTime StartTime { get; set; }
-
-        [JsonProperty("EndTime")]
-        public DateTime EndTime { get; set; }
-
-        [JsonProperty("EventLink")]
-        public string EventLink { get; set; }
-
-        [JsonProperty("MeetingCode")]
-        public string MeetingCode { get; set; }
-
-        [JsonProperty("MeetingLink")]
-        public string MeetingLink { get; set; }
-
-        [JsonProperty("CalendarID")]
-        public string CalendarID { get; set; }
-
-        [JsonProperty("StatusID")]
-        public int StatusID { get; set; }
-
-        [JsonProperty("StaffName")]
-        public string StaffName { get; set; }
-    }
-
-    /// <summary>
-    /// Reply after answers are saved; it holds the stored answers.
-    /// </summary>
-    public class WebApiSaveAnswer : WebApiDefault
-    {
-        [JsonProperty("results")]
-        public List<ELessonExerciseAnswerDetailItem> results { get; set; }
+ 
+        public static async System.Threading.Tasks.Task<WebApiSchools> SchoolFetch(string firmurl, string access_token = "")
+        {
+            WebApiSchools ret;
+            string ur = CGlobal.website_url_api + "/Student/GetSchool?firmurl=" + firmurl;
+            try
+            {
+                ret = await WebserviceFunctions.FetchSchool(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiLogin> IsUserExists(string username, string password, string access_token = "")
+        {
+            WebApiLogin ret;
+            string ur = CGlobal.website_url_api + "/Student/IsUserExist?username=" + Uri.EscapeDataString(username ?? "") +
+                "&password=" + Uri.EscapeDataString(password ?? "") +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.VerifyLogin(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiExamCrystalReport> FetchExamCrystalReport(string AcademicYearID, string ClassID, string DivisionID, string StudentID,
+            string TermID, string ExamCategoryID, string ExamID,int ReportID,string access_token = "")
+        {
+            WebApiExamCrystalReport ret;
+            string ur = CGlobal.website_url_api + "/Student/GenerateExamReport?" + "AcademicYearID=" + AcademicYearID +
+                "&ClassID=" + ClassID +
+                "&DivisionID=" + DivisionID +
+                "&StudentID=" + StudentID +
+                "&TermID=" + TermID +
+                "&ExamCategoryID=" + ExamCategoryID +
+                "&ExamID=" + ExamID +
+                "&ReportID=" + ReportID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchExamCrystalReport(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiFeeCollection> FeeCollectionFetch(string AcademicYearID, string StudentID, string access_token = "")
+        {
+            WebApiFeeCollection ret;
+            string ur = CGlobal.website_url_api + "/Student/GetFeeCollectionByStudent?AcademicYearID=" + AcademicYearID +
+                "&StudentID=" + StudentID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchFeeCollection(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiFeeStructure> FeeStructureFetch(string AcademicYearID, string StudentID,
+            string ClassID, string DivisionID, string access_token = "")
+        {
+            WebApiFeeStructure ret;
+            string ur = CGlobal.website_url_api + "/Student/GetFeeStructureByStudent?AcademicYearID=" + AcademicYearID +
+                "&StudentID=" + StudentID +
+                "&ClassID=" + ClassID +
+                "&DivisionID=" + DivisionID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchFeeStructure(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiNews> NewsFetch(int roletypeid, string access_token = "")
+        {
+            WebApiNews ret;
+            string ur = CGlobal.website_url_api + "/Student/GetNews?roletypeid=" + roletypeid +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchNews(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiClassDivisionDetails> ClassDivisionDetailsFetch(
+            int roletypeid, string userid, string academic_year_id, string access_token = "")
+        {
+            WebApiClassDivisionDetails ret;
+            string ur = CGlobal.website_url_api + "/Student/GetClassDivisionByUserIdAndRoleTypeId?roletypeid=" + roletypeid +
+                "&userid=" + userid +
+                "&academic_year_id=" + academic_year_id +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchClassDivisionDetails(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiStudentRegularAttendance> StudentRegularAttendanceFetch(
+            string AcademicYearID, string ClassID, string DivisionID, string TermID, DateTime AttendenceDate, string access_token = "")
+        {
+            WebApiStudentRegularAttendance ret;
+            string month = "0" + AttendenceDate.Month;
+            string monthval = AttendenceDate.Month > 9 ? AttendenceDate.Month.ToString() : month;
+            string iDate = AttendenceDate.Day + "/" + monthval + "/" + AttendenceDate.Year;
+            string ur = CGlobal.website_url_api + "/Student/GetStudentList?AcademicYearID=" + AcademicYearID +
+                "&ClassID=" + ClassID +
+                "&DivisionID=" + DivisionID +
+                "&TermID=" + TermID +
+                "&AttendenceDate=" + iDate +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchStudentRegularAttendanceFetch(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiFeesDetailsOfStudents> GetFeesDetailsOfStudents(string Mode, string access_token = "")
+        {
+            WebApiFeesDetailsOfStudents ret;
+            string ur = CGlobal.website_url_api + "/Student/GetFeesDetailsOfStudents?AcademicYearID=" + SessionHelpers.CurrentAcademicYearID +
+                "&StudentID=" + SessionHelpers.CurrentStudentsID +
+                "&Mode=" + Mode +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchFeesDetailsOfStudents(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiFeesDetailsOfStudents> GetParticularFeesDetailsOfStudent(Dictionary<string, string> particulars, string Mode, string access_token = "")
+        {
+            WebApiFeesDetailsOfStudents ret;
+            string ur = CGlobal.website_url_api + "/Student/GetFeesDetailsOfStudents";
+            FormUrlEncodedContent _content;
+            int total_puticulars = particulars.Count / 3;
+
+            if (!particulars.ContainsKey("AcademicYearID"))
+            {
+                particulars.Add("AcademicYearID", SessionHelpers.CurrentAcademicYearID);
+            }
+            if (!particulars.ContainsKey("StudentID"))
+            {
+                particulars.Add("StudentID", SessionHelpers.CurrentStudentsID);
+            }
+            if (!particulars.ContainsKey("Mode"))
+            {
+                particulars.Add("Mode", Mode);
+            }
+            if (!particulars.ContainsKey("firm_url"))
+            {
+                particulars.Add("firm_url", SessionHelpers.CurrentEntityName);
+
+            }
+            if (!particulars.ContainsKey("total_puticulars"))
+            {
+                particulars.Add("total_puticulars", total_puticulars.ToString());
+
+            }
+              _content = new FormUrlEncodedContent(particulars);
+            try
+            {
+                ret = await WebserviceFunctions.AsyncPostOnlineFee(ur, _content, "");
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiFeesDetailsOfStudents> GetFeeBalanceAdvanceAmount(string access_token = "")
+        {
+            WebApiFeesDetailsOfStudents ret;
+            string ur = CGlobal.website_url_api + "/Student/GetFeeBalanceAdvanceAmount";
+            var _content = new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                { "AcademicYearID", SessionHelpers.CurrentAcademicYearID },
+                { "StudentID", SessionHelpers.CurrentStudentsID },
+                { "firm_url", SessionHelpers.CurrentEntityName},
+            });
+            try
+            {
+                ret = await WebserviceFunctions.AsyncPostOnlineFee(ur, _content, "");
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiStudentCircular> StudentCircularFetch(string AcademicYearID, 
+            string ClassID, string access_token = "")
+        {
+            WebApiStudentCircular ret;
+            string ur = CGlobal.website_url_api + "/Student/GetCircularByStudentID?academic_year_id=" + AcademicYearID +
+                "&class_id=" + ClassID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchStudentCircular(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiAssignmentOfStudents> GetAssignmentOfStudents(string Type, string access_token = "")
+        {
+            WebApiAssignmentOfStudents ret;
+            string ur = CGlobal.website_url_api + "/Student/GetAssignmentHomework?AcademicYearID=" + SessionHelpers.CurrentAcademicYearID +
+                "&StudentID=" + SessionHelpers.CurrentStudentsID +
+                "&ClassID=" + SessionHelpers.CurrentStudentClassID +
+                "&DivisionID=" + SessionHelpers.CurrentStudentDivisionID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+
+            //For Activity
+            if (Type == "2")
+            {
+                ur = CGlobal.website_url_api + "/Student/GetAssignmentActivity?AcademicYearID=" + SessionHelpers.CurrentAcademicYearID +
+                "&StudentID=" + SessionHelpers.CurrentStudentsID +
+                "&ClassID=" + SessionHelpers.CurrentStudentClassID +
+                "&DivisionID=" + SessionHelpers.CurrentStudentDivisionID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            }
+            // For Project
+            else if(Type == "3") 
+            {
+                ur = CGlobal.website_url_api + "/Student/GetAssignmentProject?AcademicYearID=" + SessionHelpers.CurrentAcademicYearID +
+                    "&StudentID=" + SessionHelpers.CurrentStudentsID +
+                    "&ClassID=" + SessionHelpers.CurrentStudentClassID +
+                    "&DivisionID=" + SessionHelpers.CurrentStudentDivisionID +
+                    "&firm_url=" + SessionHelpers.CurrentEntityName;
+
+            }
+            try
+            {
+                ret = await WebserviceFunctions.FetchAssignmentOfStudents(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiAssignmentSaveOfStudents> PostAssignmentOfStudent(string Comments, string Description,
+            string FilePath, string MasterID, string Type, string access_token = "")
+        {
+            WebApiAssignmentSaveOfStudents ret;
+            string ur = CGlobal.website_url_api + "/Student/SaveStudentHomeWork";
+            var _content = new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                { "AcademicYearID", SessionHelpers.CurrentAcademicYearID },
+                { "StudentID", SessionHelpers.CurrentStudentsID },
+                { "Type", Type },
+                { "firm_url", SessionHelpers.CurrentEntityName},
+                { "Comments", Comments},
+                { "Description", Description},
+                { "FilePath", FilePath},
+                { "MasterID", MasterID},
+                { "SchoolID", SessionHelpers.CurrentSchoolID},
+            });
+            try
+            {
+                ret = await WebserviceFunctions.AsyncPostAssignmentStudent(ur, _content, "");
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiStaffParentChat> StaffParentChatFetch(string AcademicYearID, string StudentID, string ClassID, string DivisionID, string access_token = "")
+        {
+            WebApiStaffParentChat ret;
+            string ur = CGlobal.website_url_api + "/Student/GetParentChats?AcademicYearID=" + AcademicYearID +
+                "&StudentID=" + StudentID +
+                "&ClassID=" + ClassID +
+                "&DivisionID=" + DivisionID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchStaffParentChat(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiStaffParentChat> SaveStaffParentChat(string StudentID,
+            string Message, string ClassID, string DivisionID, string AcademicYearID, string StaffID, bool IsFromStudent,string access_token = "")
+        {
+            WebApiStaffParentChat ret;
+            string ur = CGlobal.website_url_api + "/Student/ParentSendNewMsgSave";
+
+            string eScapeString = System.Web.HttpUtility.UrlDecode(SessionHelpers.CurrentEntityName);
+
+            var xdict = new Dictionary<string, string>();
+            xdict.Add("AcademicYearID", SessionHelpers.CurrentAcademicYearID);
+            xdict.Add("StudentID", SessionHelpers.CurrentStudentsID);
+            xdict.Add("Message", Message);
+            xdict.Add("firm_url", System.Web.HttpUtility.UrlDecode(SessionHelpers.CurrentEntityName));
+            xdict.Add("ClassID", ClassID);
+            xdict.Add("DivisionID", DivisionID);
+            xdict.Add("StaffID", StaffID);
+            xdict.Add("IsFromStudent", IsFromStudent.ToString());
+            xdict.Add("SchoolID", SessionHelpers.CurrentSchoolID);
+            var _content = new FormUrlEncodedContent(xdict);
+            try
+            {
+                ret = await WebserviceFunctions.AsyncPostStaffParentChat(ur, _content, "");
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        //GetExamSettings
+        public static async System.Threading.Tasks.Task<WebApiExamSettings> GetExamSettings(string access_token = "")
+        {
+            WebApiExamSettings ret;
+            string ur = CGlobal.website_url_api + "/Student/GetExamSettings?AcademicYearID=" + SessionHelpers.CurrentAcademicYearID +
+                "&SchoolID=" + SessionHelpers.CurrentSchoolID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchExamSettings(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiPTCStaffList> GetPTCStaffList(string access_token = "")
+        {
+            WebApiPTCStaffList ret;
+            string ur = CGlobal.website_url_api + "/Student/GetParentChatStaffList?AcademicYearID=" + SessionHelpers.CurrentAcademicYearID +
+                "&SchoolID=" + SessionHelpers.CurrentSchoolID +
+                "&ClassID=" + SessionHelpers.CurrentStudentClassID +
+                "&DivisionID=" + SessionHelpers.CurrentStudentDivisionID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchPTCStaffList(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiPostPushNotification> PostPushNotificationDetails(
+            string token, string deviceid , string access_token = "")
+        {
+            WebApiPostPushNotification ret;
+            string ur = CGlobal.website_url_api + "/Student/UserPushNotificationDetails";
+            var _content = new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                { "AcademicYearID", SessionHelpers.CurrentAcademicYearID },
+                { "UserID", SessionHelpers.CurrentStudentsID },
+                { "UserTypeID", Convert.ToString(4) },
+                { "firm_url", SessionHelpers.CurrentEntityName},
+                { "DeviceType", CGlobal.GetDeviceInfo("DeviceType") },
+                { "DeviceIdiom", CGlobal.GetDeviceInfo("DeviceIdiom") },
+                { "DeviceManufacturer", CGlobal.GetDeviceInfo("DeviceManufacturer") },
+                { "DeviceModel", CGlobal.GetDeviceInfo("DeviceModel") },
+                { "DeviceName", CGlobal.GetDeviceInfo("DeviceName") },
+                { "DevicePlatform", CGlobal.GetDeviceInfo("DevicePlatform") },
+                { "DeviceVersion", CGlobal.GetDeviceInfo("DeviceVersion") },
+                { "DeviceID", deviceid},
+                { "DeviceToken", token } ,
+            });
+            try
+            {
+                ret = await WebserviceFunctions.AsyncPostPushNotificationDetails(ur, _content, "");
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiOnlineClass> OnlineClassFetch(string StudentID, string access_token = "")
+        {
+            WebApiOnlineClass ret;
+            string ur = CGlobal.website_url_api + "/Student/GetStudentOnlineClasses?StudentID=" + StudentID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchOnlineClass(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiSubjectChapter> GetSubjectsAndChapters(string ClassID, string DivisionID, string access_token = "")
+        {
+            WebApiSubjectChapter ret;
+            string ur = CGlobal.website_url_api + "/Student/GetSubjectsAndChapters?AcademicYearID=" + SessionHelpers.CurrentAcademicYearID +
+                "&ClassID=" + ClassID +
+                "&DivisionID=" + DivisionID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchSubjectsAndChapters(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+
+        // GetTodaysSession
+        public static async System.Threading.Tasks.Task<WebApiElessionSession> GetElessionSession(string TodayDate, string ClassID, string DivisionID,
+            string ChapterID,string access_token = "")
+        {
+            WebApiElessionSession ret;
+            string ur = CGlobal.website_url_api + "/Student/GetTodaysSession?TodayDate=" + TodayDate + 
+                "&AcademicYearID=" + SessionHelpers.CurrentAcademicYearID +
+                "&ClassID=" + ClassID +
+                "&DivisionID=" + DivisionID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchElessionSession(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiElesson> GetElession(
+            string UploadID, string StudentID, string access_token = "")
+        {
+            WebApiElesson ret;
+            string ur = CGlobal.website_url_api + "/Student/GetELessonDetails?UploadID=" + UploadID +
+                "&StudentID=" + StudentID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchElessionDetails(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiGoogleMeet> GoogleMeetingsFetch(string AcademicYearID, 
+            string StudentID,string ClassID,string DivisionID, string access_token = "")
+        {
+            WebApiGoogleMeet ret;
+            string ur = CGlobal.website_url_api + "/Student/GetGoogleMeetByStudent?AcademicYearID=" + AcademicYearID +
+                "&StudentID=" + StudentID +
+                "&ClassID=" + ClassID +
+                "&DivisionID=" + DivisionID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.FetchGoogleMeetings(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+
+        public static async System.Threading.Tasks.Task<WebApiSaveAnswer> SaveMcqAnswer(string StudentID, long ExerciseID, 
+            long QuestionID,long AnswerID, string access_token = "")
+        {
+            WebApiSaveAnswer ret;
+            string ur = CGlobal.website_url_api + "/Student/SaveElessonMCQAnswer?StudentID=" + StudentID +
+                "&ExerciseID=" + ExerciseID +
+                "&QuestionID=" + QuestionID +
+                "&AnswerID=" + AnswerID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.SaveElessonAnswer(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+
+        public static async System.Threading.Tasks.Task<WebApiSaveAnswer> SaveTqAnswer(string StudentID, long ExerciseID,
+           long QuestionID, bool AnswerID, string access_token = "")
+        {
+            WebApiSaveAnswer ret;
+            string ur = CGlobal.website_url_api + "/Student/SaveElessonTFAnswer?StudentID=" + StudentID +
+                "&ExerciseID=" + ExerciseID +
+                "&QuestionID=" + QuestionID +
+                "&AnswerID=" + AnswerID +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.SaveElessonAnswer(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
+
+        public static async System.Threading.Tasks.Task<WebApiSaveAnswer> SaveDescriptiveAnswer(string StudentID, long ExerciseID,
+          long QuestionID, string Answer, string access_token = "")
+        {
+            WebApiSaveAnswer ret;
+            string ur = CGlobal.website_url_api + "/Student/SaveElessonDescriptieAnswer?StudentID=" + StudentID +
+                "&ExerciseID=" + ExerciseID +
+                "&QuestionID=" + QuestionID +
+                "&answer=" + Uri.EscapeDataString(Answer ?? "") +
+                "&firm_url=" + SessionHelpers.CurrentEntityName;
+            try
+            {
+                ret = await WebserviceFunctions.SaveElessonAnswer(ur, access_token);
+            }
+            catch (Exception ex)
+            {
+                ret = null;
+            }
+            return ret;
+        }
     }
 }
