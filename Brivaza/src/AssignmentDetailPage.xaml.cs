@@ -84,15 +84,15 @@ namespace Brivaza
                     {
                         postData.Add("PathToSave", "/Uploads/Student/StudentProject/");
                     }
-                    FormUrlEncodedContent theContent1 = new FormUrlEncodedContent(postData);
+                    FormUrlEncodedContent formContent = new FormUrlEncodedContent(postData);
 
                       // The field name and file name are wrapped in literal quotes, so they go
                       // into the part's header already quoted.
                       multipartFormDataContent.Add(new StreamContent(_mediaFile.GetStream()), "\"file\"", "\"" + _mediaFile.Path + "\"");
-                    multipartFormDataContent.Add(theContent1);
+                    multipartFormDataContent.Add(formContent);
                     using var streamingClient = new HttpClient();
-                    string requestUri1 = SessionHelpers.CurrentSchoolUrl + "/api/FileUploadApp";
-                    var res = await streamingClient.PostAsync(requestUri1, multipartFormDataContent); string response = await res.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
+                    string requestUri = SessionHelpers.CurrentSchoolUrl + "/api/FileUploadApp";
+                    var res = await streamingClient.PostAsync(requestUri, multipartFormDataContent); string response = await res.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
                     // The upload reply is cut by two characters at each end before it is passed
                     // on, so a 20-character reply yields the 16 characters from index 2.
                     await WebApi.PostAssignmentOfStudent(txtComments.Text.Trim(),txtDescription.Text.Trim(),response.Substring(2,response.Length-4),txtHWMasterID.Text.Trim(), type_id,"");

@@ -10,7 +10,7 @@ namespace Brivaza
     [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 	public partial class DashboardPage : ContentPage
     {
-        List<MenuViewModel> productArrayList;
+        List<MenuViewModel> menuItems;
         public DashboardPage ()
 		{
             InitializeComponent();
@@ -23,19 +23,19 @@ namespace Brivaza
 
             tbiAcademicYear.Clicked += TbiAcademicYear_Clicked;
 
-            productArrayList = new List<MenuViewModel>();
-            productArrayList.Add(new MenuViewModel { Title = "Attendance", imageIcon = "attendance.png", tapCommand = "AttendanceButtonTapped" });
-            productArrayList.Add(new MenuViewModel { Title = "Calendar", imageIcon = "calender.png", tapCommand = "CalendarButtonTapped" });
-            productArrayList.Add(new MenuViewModel { Title = "Exam Report", imageIcon = "exam_report.png", tapCommand = "ExamReportButtonTapped" });
-            productArrayList.Add(new MenuViewModel { Title = "Fee Structure", imageIcon = "fee_structure.png", tapCommand = "FeeStructureButtonTapped" });
-            productArrayList.Add(new MenuViewModel { Title = "Fee Collection", imageIcon = "fee_collection.png", tapCommand = "FeeCollectionButtonTapped" });
-            productArrayList.Add(new MenuViewModel { Title = "Pay Online", imageIcon = "pay_online.png", tapCommand = "PayOnlineButtonTapped" });
-            productArrayList.Add(new MenuViewModel { Title = "Circular", imageIcon = "circular.png", tapCommand = "CircularButtonTapped" });
-            productArrayList.Add(new MenuViewModel { Title = "Assignment", imageIcon = "assignment.png", tapCommand = "AssignmentButtonTapped" });
-            productArrayList.Add(new MenuViewModel { Title = "PTC", imageIcon = "ptc.png", tapCommand = "PTCButtonTapped" });
-            productArrayList.Add(new MenuViewModel { Title = "S Meet", imageIcon = "liveclass.png", tapCommand = "OnlineClassButtonTapped" });
-            productArrayList.Add(new MenuViewModel { Title = "e-Learning", imageIcon = "elesson.png", tapCommand = "ElessonButtonTapped" });
-            productArrayList.Add(new MenuViewModel { Title = "G Meet", imageIcon = "gmeet.png", tapCommand = "GMeetButtonTapped" });
+            menuItems = new List<MenuViewModel>();
+            menuItems.Add(new MenuViewModel { Title = "Attendance", imageIcon = "attendance.png", tapCommand = "AttendanceButtonTapped" });
+            menuItems.Add(new MenuViewModel { Title = "Calendar", imageIcon = "calender.png", tapCommand = "CalendarButtonTapped" });
+            menuItems.Add(new MenuViewModel { Title = "Exam Report", imageIcon = "exam_report.png", tapCommand = "ExamReportButtonTapped" });
+            menuItems.Add(new MenuViewModel { Title = "Fee Structure", imageIcon = "fee_structure.png", tapCommand = "FeeStructureButtonTapped" });
+            menuItems.Add(new MenuViewModel { Title = "Fee Collection", imageIcon = "fee_collection.png", tapCommand = "FeeCollectionButtonTapped" });
+            menuItems.Add(new MenuViewModel { Title = "Pay Online", imageIcon = "pay_online.png", tapCommand = "PayOnlineButtonTapped" });
+            menuItems.Add(new MenuViewModel { Title = "Circular", imageIcon = "circular.png", tapCommand = "CircularButtonTapped" });
+            menuItems.Add(new MenuViewModel { Title = "Assignment", imageIcon = "assignment.png", tapCommand = "AssignmentButtonTapped" });
+            menuItems.Add(new MenuViewModel { Title = "PTC", imageIcon = "ptc.png", tapCommand = "PTCButtonTapped" });
+            menuItems.Add(new MenuViewModel { Title = "S Meet", imageIcon = "liveclass.png", tapCommand = "OnlineClassButtonTapped" });
+            menuItems.Add(new MenuViewModel { Title = "e-Learning", imageIcon = "elesson.png", tapCommand = "ElessonButtonTapped" });
+            menuItems.Add(new MenuViewModel { Title = "G Meet", imageIcon = "gmeet.png", tapCommand = "GMeetButtonTapped" });
 
             gridDashboard.RowDefinitions.Add(new RowDefinition());
             gridDashboard.RowDefinitions.Add(new RowDefinition());
@@ -54,29 +54,29 @@ namespace Brivaza
                     // The break only leaves the inner loop; the outer loop keeps running, but
                     // every later pass breaks at once, so nothing is added after the list runs
                     // out.
-                    if (counter >= productArrayList.Count)
+                    if (counter >= menuItems.Count)
                         break;
                     // Declared inside the loop, so each tap command keeps its own item instead of
                     // sharing the last value of counter.
-                    MenuViewModel product = productArrayList[counter];
+                    MenuViewModel menuItem = menuItems[counter];
                     counter += 1;
 
-                    DashboardButton stackLayout = new DashboardButton
+                    DashboardButton dashboardButton = new DashboardButton
                     {
-                        Label = product.Title,
-                        Icon = ImageSource.FromFile(product.imageIcon),
+                        Label = menuItem.Title,
+                        Icon = ImageSource.FromFile(menuItem.imageIcon),
                     };
 
-                    stackLayout.Padding = 10;
-                    stackLayout.VerticalOptions = LayoutOptions.Center;
-                    stackLayout.HorizontalOptions = LayoutOptions.Center;
+                    dashboardButton.Padding = 10;
+                    dashboardButton.VerticalOptions = LayoutOptions.Center;
+                    dashboardButton.HorizontalOptions = LayoutOptions.Center;
 
                     var MenuButtonTapGesture = new TapGestureRecognizer()
                     {
-                        Command = new Command((s) => menuButtonClick(product.tapCommand))
+                        Command = new Command((s) => menuButtonClick(menuItem.tapCommand))
                     };
-                    stackLayout.GestureRecognizers.Add(MenuButtonTapGesture);
-                    gridDashboard.Children.Add(stackLayout, j, i);
+                    dashboardButton.GestureRecognizers.Add(MenuButtonTapGesture);
+                    gridDashboard.Children.Add(dashboardButton, j, i);
                 }
             }
         }
@@ -146,18 +146,18 @@ namespace Brivaza
         private async void TbiAcademicYear_Clicked(object sender, EventArgs e)
         {
             List<AcademicYearDetails> academicYearLst = await App.Database.GetAcademicYearDetailsAllAsync();
-            var myDictionary = new Dictionary<string, string>();
+            var yearIdByName = new Dictionary<string, string>();
 
             foreach (AcademicYearDetails academicyearDetail in academicYearLst)
             {
                 // Only the first ID per name is kept; a later entry with the same name is skipped,
                 // so picking that name always selects the first entry's ID.
-                if (!myDictionary.ContainsKey(academicyearDetail.AcademicYearName.ToString()))
+                if (!yearIdByName.ContainsKey(academicyearDetail.AcademicYearName.ToString()))
                 {
-                    myDictionary.Add(academicyearDetail.AcademicYearName, academicyearDetail.AcademicYearID);
+                    yearIdByName.Add(academicyearDetail.AcademicYearName, academicyearDetail.AcademicYearID);
                 }
             }
-            var collection1 = myDictionary.Keys;
+            var collection1 = yearIdByName.Keys;
             string[] items = collection1.ToArray();
             string action = await DisplayActionSheet("Select an academic year", "Cancel", null, items);
 
@@ -167,7 +167,7 @@ namespace Brivaza
             {
                 // The chosen name always comes from items, so this lookup finds a key unless a
                 // year is itself named "Cancel", which the check above would treat as a cancel.
-                SessionHelpers.CurrentAcademicYearID = myDictionary[action];
+                SessionHelpers.CurrentAcademicYearID = yearIdByName[action];
 
                 // Only the label and the session ID change here; the grid is not rebuilt, and
                 // pages opened later read the new year from SessionHelpers.
@@ -189,8 +189,8 @@ namespace Brivaza
             // null and this line throws.
             lblSiblingName.Text = Student.Name + " ▼";
 
-            AcademicYearDetails aAcademicYearDetail = await App.Database.GetAcademicYearByIdAsync(SessionHelpers.CurrentAcademicYearID);
-            tbiAcademicYear.Text = aAcademicYearDetail.AcademicYearName + " ▼";
+            AcademicYearDetails academicYearDetail = await App.Database.GetAcademicYearByIdAsync(SessionHelpers.CurrentAcademicYearID);
+            tbiAcademicYear.Text = academicYearDetail.AcademicYearName + " ▼";
         }
 
         /// <summary>
@@ -232,19 +232,19 @@ namespace Brivaza
         {
             await (Application.Current.MainPage as HomeMasterDetailsPage).Detail.Navigation.PushAsync(new FeeStructurePage());
         }
-        public async void FeeOnlinePaymentPage(object sender, EventArgs args)
+        public async void PayOnlineButtonTapped(object sender, EventArgs args)
         {
             await (Application.Current.MainPage as HomeMasterDetailsPage).Detail.Navigation.PushAsync(new FeeOnlinePaymentPage());
         }
-        public async void OnlineClassPage(object sender, EventArgs args)
+        public async void OnlineClassButtonTapped(object sender, EventArgs args)
         {
             await (Application.Current.MainPage as HomeMasterDetailsPage).Detail.Navigation.PushAsync(new OnlieClassPage());
         }
-        public async void ELessonPage(object sender, EventArgs args)
+        public async void ElessonButtonTapped(object sender, EventArgs args)
         {
             await (Application.Current.MainPage as HomeMasterDetailsPage).Detail.Navigation.PushAsync(new ELessonPage());
         }
-        public async void GoogleMeetPage(object sender, EventArgs args)
+        public async void GMeetButtonTapped(object sender, EventArgs args)
         {
             await (Application.Current.MainPage as HomeMasterDetailsPage).Detail.Navigation.PushAsync(new GoogleMeetPage());
         }

@@ -72,10 +72,10 @@ namespace Brivaza
 
         public string PeriodCount { get; set; }
 
-        public ELessonExerciseGroup(string title, decimal shortName, bool expanded = true)
+        public ELessonExerciseGroup(string title, decimal marks, bool expanded = true)
         {
             Title = title;
-            Marks = shortName;
+            Marks = marks;
             Expanded = expanded;
         }
 
@@ -87,7 +87,7 @@ namespace Brivaza
         /// </summary>
         public static void Load()
         {
-            var subjects = new ObservableCollection<ELessonExerciseGroup>();
+            var groups = new ObservableCollection<ELessonExerciseGroup>();
 
             // Keeps the first row per ExerciseID as the group's representative; groups follow the
             // order in which each ExerciseID first appears.
@@ -112,9 +112,9 @@ namespace Brivaza
                         section.Add(eLessonExercise);
                     }
                 }
-                subjects.Add(section);
+                groups.Add(section);
             }
-            All = subjects;
+            All = groups;
         }
         public static void Clears()
         {

@@ -33,7 +33,7 @@ namespace Brivaza
             MTF.IsVisible = false;
             // Latest saved answer for this question, or null if the student never answered it;
             // the MCQ and descriptive sections use it.
-            var x = eLesson.ELessonExerciseAnswerDetails.Where(t => t.QuestionID == eLesson.QuestionID).LastOrDefault();
+            var latestAnswer = eLesson.ELessonExerciseAnswerDetails.Where(t => t.QuestionID == eLesson.QuestionID).LastOrDefault();
             if (eLesson.ELessonExerciseHeader.Type == 1)
             {
                 MCQ.IsVisible = true;
@@ -49,9 +49,9 @@ namespace Brivaza
                     // string.
                     mcq1.ClassId = eLesson.ELessonOptionDetails[0].AnswerID.ToString();
                     mcq1.IsVisible = true;
-                    if (IsAlreadyAttended && x != null)
+                    if (IsAlreadyAttended && latestAnswer != null)
                     {
-                        if (x.AnswerID != null && x.AnswerID == eLesson.ELessonOptionDetails[0].AnswerID)
+                        if (latestAnswer.AnswerID != null && latestAnswer.AnswerID == eLesson.ELessonOptionDetails[0].AnswerID)
                         {
                             mcq1.TextColor = Color.Red;
                             // Checking the radio button raises OnRadioButtonCheckedChanged1, so
@@ -71,9 +71,9 @@ namespace Brivaza
                     mcq2.Content = eLesson.ELessonOptionDetails[1].Options;
                     mcq2.ClassId = eLesson.ELessonOptionDetails[1].AnswerID.ToString();
                     mcq2.IsVisible = true;
-                    if (IsAlreadyAttended && x != null)
+                    if (IsAlreadyAttended && latestAnswer != null)
                     {
-                        if (x.AnswerID != null && x.AnswerID == eLesson.ELessonOptionDetails[1].AnswerID)
+                        if (latestAnswer.AnswerID != null && latestAnswer.AnswerID == eLesson.ELessonOptionDetails[1].AnswerID)
                         {
                             mcq2.TextColor = Color.Red;
                             mcq2.IsChecked = true;
@@ -89,9 +89,9 @@ namespace Brivaza
                     mcq3.Content = eLesson.ELessonOptionDetails[2].Options;
                     mcq3.ClassId = eLesson.ELessonOptionDetails[2].AnswerID.ToString();
                     mcq3.IsVisible = true;
-                    if (IsAlreadyAttended && x != null)
+                    if (IsAlreadyAttended && latestAnswer != null)
                     {
-                        if (x.AnswerID != null && x.AnswerID == eLesson.ELessonOptionDetails[2].AnswerID)
+                        if (latestAnswer.AnswerID != null && latestAnswer.AnswerID == eLesson.ELessonOptionDetails[2].AnswerID)
                         {
                             mcq3.TextColor = Color.Red;
                             mcq3.IsChecked = true;
@@ -107,9 +107,9 @@ namespace Brivaza
                     mcq4.Content = eLesson.ELessonOptionDetails[3].Options;
                     mcq4.ClassId = eLesson.ELessonOptionDetails[3].AnswerID.ToString();
                     mcq4.IsVisible = true;
-                    if (IsAlreadyAttended && x != null)
+                    if (IsAlreadyAttended && latestAnswer != null)
                     {
-                        if (x.AnswerID != null && x.AnswerID == eLesson.ELessonOptionDetails[3].AnswerID)
+                        if (latestAnswer.AnswerID != null && latestAnswer.AnswerID == eLesson.ELessonOptionDetails[3].AnswerID)
                         {
                             mcq4.TextColor = Color.Red;
                             mcq4.IsChecked = true;
@@ -125,9 +125,9 @@ namespace Brivaza
                     mcq5.Content = eLesson.ELessonOptionDetails[4].Options;
                     mcq5.ClassId = eLesson.ELessonOptionDetails[4].AnswerID.ToString();
                     mcq5.IsVisible = true;
-                    if (IsAlreadyAttended && x != null)
+                    if (IsAlreadyAttended && latestAnswer != null)
                     {
-                        if (x.AnswerID != null && x.AnswerID == eLesson.ELessonOptionDetails[4].AnswerID)
+                        if (latestAnswer.AnswerID != null && latestAnswer.AnswerID == eLesson.ELessonOptionDetails[4].AnswerID)
                         {
                             mcq5.TextColor = Color.Red;
                             mcq5.IsChecked = true;
@@ -143,9 +143,9 @@ namespace Brivaza
                     mcq6.Content = eLesson.ELessonOptionDetails[5].Options;
                     mcq6.ClassId = eLesson.ELessonOptionDetails[5].AnswerID.ToString();
                     mcq6.IsVisible = true;
-                    if (IsAlreadyAttended && x != null)
+                    if (IsAlreadyAttended && latestAnswer != null)
                     {
-                        if (x.AnswerID != null && x.AnswerID == eLesson.ELessonOptionDetails[5].AnswerID)
+                        if (latestAnswer.AnswerID != null && latestAnswer.AnswerID == eLesson.ELessonOptionDetails[5].AnswerID)
                         {
                             mcq6.TextColor = Color.Red;
                             mcq6.IsChecked = true;
@@ -165,7 +165,7 @@ namespace Brivaza
                 {
                     // Shows the student's latest DescriptiveAnswer to this question when it was
                     // attended before.
-                    txtAnswer.Text = x?.DescriptiveAnswer;
+                    txtAnswer.Text = latestAnswer?.DescriptiveAnswer;
                 }
             }
             else if (eLesson.ELessonExerciseHeader.Type == 3)
@@ -336,7 +336,7 @@ namespace Brivaza
             {
                 activityLoader.IsVisible = true;
                 // The ClassId of tf1 is 1, so only the True button maps to true.
-                var result = await WebApi.SaveTqAnswer(SessionHelpers.CurrentStudentsID, eLessonExerciseItem.ELessonExerciseHeader.ExerciseID, eLessonExerciseItem.QuestionID, tfvalue == 1? true : false,"");
+                var result = await WebApi.SaveTfAnswer(SessionHelpers.CurrentStudentsID, eLessonExerciseItem.ELessonExerciseHeader.ExerciseID, eLessonExerciseItem.QuestionID, tfvalue == 1? true : false,"");
                 if (result != null && result.results != null)
                 {
                     activityLoader.IsVisible = false;

@@ -25,8 +25,8 @@ namespace Brivaza
         List<ELessonLinkItem> ELessonLinkItems = new List<ELessonLinkItem> ();
         Dictionary<string, string> links = new Dictionary<string, string> ();
         private int selectedindexid = -1;
-        ToolbarItem toolbarItemp = new ToolbarItem();
-        ToolbarItem toolbarItemn = new ToolbarItem();
+        ToolbarItem toolbarItemPdf = new ToolbarItem();
+        ToolbarItem toolbarItemNotes = new ToolbarItem();
         public ELessonLinkPage (List<ELessonLinkItem> eLessonLinkItems)
         {
             InitializeComponent ();
@@ -58,18 +58,18 @@ namespace Brivaza
                 var firstLink = eLessonLinkItems.First(t => t.Link != null && t.Link != "");
                 if (firstLink.Description != null && firstLink.Description != "")
                 {
-                    toolbarItemn.Text = "Notes";
-                    toolbarItemn.IconImageSource = "baseline_history_edu_white_18.png";
-                    toolbarItemn.Clicked += OpenNotes;
-                    ToolbarItems.Add(toolbarItemn);
+                    toolbarItemNotes.Text = "Notes";
+                    toolbarItemNotes.IconImageSource = "baseline_history_edu_white_18.png";
+                    toolbarItemNotes.Clicked += OpenNotes;
+                    ToolbarItems.Add(toolbarItemNotes);
                 }
                 else if (firstLink.PDFID != null && firstLink.PDFID != "")
                 {
 
-                    toolbarItemp.Text = "PDF";
-                    toolbarItemp.IconImageSource = "baseline_picture_as_pdf_white_18.png";
-                    toolbarItemp.Clicked += OpenPDF;
-                    ToolbarItems.Add(toolbarItemp);
+                    toolbarItemPdf.Text = "PDF";
+                    toolbarItemPdf.IconImageSource = "baseline_picture_as_pdf_white_18.png";
+                    toolbarItemPdf.Clicked += OpenPDF;
+                    ToolbarItems.Add(toolbarItemPdf);
 
                 }
 
@@ -104,11 +104,11 @@ namespace Brivaza
                 var authority = builder.Uri.Authority.ToLower();
                 if (validAuthorities.Contains(authority))
                 {
-                    var regRex = regexExtractId.Match(uri.ToString());
+                    var match = regexExtractId.Match(uri.ToString());
 
-                    if (regRex.Success)
+                    if (match.Success)
                     {
-                        return regRex.Groups[1].Value;
+                        return match.Groups[1].Value;
                     }
                 }
             }
@@ -130,34 +130,34 @@ namespace Brivaza
                 // index is mapped back through ElementAt to the same position's key, then parsed
                 // back to the numeric LinkID.
                 var link = ELessonLinkItems.Where(t => t.LinkID == Convert.ToInt64((links.ElementAt(selectedindexid).Key))).FirstOrDefault();
-                if (toolbarItemn != null)
+                if (toolbarItemNotes != null)
                 {
                     // Both buttons are removed before re-adding, so at most one of Notes or PDF is
                     // shown; Notes wins when both exist.
-                    ToolbarItems.Remove(toolbarItemn);
+                    ToolbarItems.Remove(toolbarItemNotes);
                 }
-                if (toolbarItemp != null)
+                if (toolbarItemPdf != null)
                 {
-                    ToolbarItems.Remove(toolbarItemp);
+                    ToolbarItems.Remove(toolbarItemPdf);
                 }
                 if (link.Description != null && link.Description != "")
                 {
-                    toolbarItemn.Text = "Notes";
-                    toolbarItemn.IconImageSource = "baseline_history_edu_white_18.png";
+                    toolbarItemNotes.Text = "Notes";
+                    toolbarItemNotes.IconImageSource = "baseline_history_edu_white_18.png";
                     // Unsubscribing first keeps repeated selections from stacking handlers, which
                     // would push the page more than once per tap.
-                    toolbarItemn.Clicked -= OpenNotes;
-                    toolbarItemn.Clicked += OpenNotes;
-                    ToolbarItems.Add(toolbarItemn);
+                    toolbarItemNotes.Clicked -= OpenNotes;
+                    toolbarItemNotes.Clicked += OpenNotes;
+                    ToolbarItems.Add(toolbarItemNotes);
                 }
                 else if (link.PDFID != null && link.PDFID != "")
                 {
 
-                    toolbarItemp.Text = "PDF";
-                    toolbarItemp.IconImageSource = "baseline_picture_as_pdf_white_18.png";
-                    toolbarItemp.Clicked -= OpenPDF;
-                    toolbarItemp.Clicked += OpenPDF;
-                    ToolbarItems.Add(toolbarItemp);
+                    toolbarItemPdf.Text = "PDF";
+                    toolbarItemPdf.IconImageSource = "baseline_picture_as_pdf_white_18.png";
+                    toolbarItemPdf.Clicked -= OpenPDF;
+                    toolbarItemPdf.Clicked += OpenPDF;
+                    ToolbarItems.Add(toolbarItemPdf);
 
                 }
 

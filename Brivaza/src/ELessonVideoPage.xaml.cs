@@ -22,8 +22,8 @@ namespace Brivaza
         private Dictionary<string, string> videoslink = new Dictionary<string, string>();
 
         private int selectedindexid = -1;
-        ToolbarItem toolbarItemp = new ToolbarItem();
-        ToolbarItem toolbarItemn = new ToolbarItem();
+        ToolbarItem toolbarItemPdf = new ToolbarItem();
+        ToolbarItem toolbarItemNotes = new ToolbarItem();
         public ELessonVideoPage(List<UploadMaterialItem> uploadMaterialItems)
         {
             InitializeComponent();
@@ -44,17 +44,17 @@ namespace Brivaza
                 // otherwise PDF when it has a PDFID, otherwise no button.
                 if (uploadMaterialItems.FirstOrDefault().Description != null && uploadMaterialItems.FirstOrDefault().Description != "")
                 {
-                    toolbarItemn.Text = "Notes";
-                    toolbarItemn.IconImageSource = "baseline_history_edu_white_18.png";
-                    toolbarItemn.Clicked += OpenNotes;
-                    ToolbarItems.Add(toolbarItemn);
+                    toolbarItemNotes.Text = "Notes";
+                    toolbarItemNotes.IconImageSource = "baseline_history_edu_white_18.png";
+                    toolbarItemNotes.Clicked += OpenNotes;
+                    ToolbarItems.Add(toolbarItemNotes);
                 }
                 else if (uploadMaterialItems.FirstOrDefault().PDFID != null && uploadMaterialItems.FirstOrDefault().PDFID != "")
                 {
-                    toolbarItemp.Text = "PDF";
-                    toolbarItemp.IconImageSource = "baseline_picture_as_pdf_white_18.png";
-                    toolbarItemp.Clicked += OpenPDF;
-                    ToolbarItems.Add(toolbarItemp);
+                    toolbarItemPdf.Text = "PDF";
+                    toolbarItemPdf.IconImageSource = "baseline_picture_as_pdf_white_18.png";
+                    toolbarItemPdf.Clicked += OpenPDF;
+                    ToolbarItems.Add(toolbarItemPdf);
 
                 }
 
@@ -76,33 +76,33 @@ namespace Brivaza
                 var selectedItem = UploadMaterialItems.Where(t => t.ID == Convert.ToInt64(videoslink.ElementAt(selectedindexid).Key)).FirstOrDefault();
 
                 videoplayer.Source = VideoSource.FromUri(SessionHelpers.CurrentSchoolUrl + "/Uploads/Elesson/" + selectedItem.Aud_VidID);
-                if (toolbarItemn != null)
+                if (toolbarItemNotes != null)
                 {
                     // Both buttons are removed before one is re-added, so switching items never
                     // leaves a stale or doubled button.
-                    ToolbarItems.Remove(toolbarItemn);
+                    ToolbarItems.Remove(toolbarItemNotes);
                 }
-                if (toolbarItemp != null)
+                if (toolbarItemPdf != null)
                 {
-                    ToolbarItems.Remove(toolbarItemp);
+                    ToolbarItems.Remove(toolbarItemPdf);
                 }
                 if (selectedItem.Description != null && selectedItem.Description != "")
                 {
-                    toolbarItemn.Text = "Notes";
-                    toolbarItemn.IconImageSource = "baseline_history_edu_white_18.png";
+                    toolbarItemNotes.Text = "Notes";
+                    toolbarItemNotes.IconImageSource = "baseline_history_edu_white_18.png";
                     // Unsubscribing first keeps exactly one handler attached, however often the
                     // same item type is chosen.
-                    toolbarItemn.Clicked -= OpenNotes;
-                    toolbarItemn.Clicked += OpenNotes;
-                    ToolbarItems.Add(toolbarItemn);
+                    toolbarItemNotes.Clicked -= OpenNotes;
+                    toolbarItemNotes.Clicked += OpenNotes;
+                    ToolbarItems.Add(toolbarItemNotes);
                 }
                 else if (selectedItem.PDFID != null && selectedItem.PDFID != "")
                 {
-                    toolbarItemp.Text = "PDF";
-                    toolbarItemp.IconImageSource = "baseline_picture_as_pdf_white_18.png";
-                    toolbarItemp.Clicked -= OpenPDF;
-                    toolbarItemp.Clicked += OpenPDF;
-                    ToolbarItems.Add(toolbarItemp);
+                    toolbarItemPdf.Text = "PDF";
+                    toolbarItemPdf.IconImageSource = "baseline_picture_as_pdf_white_18.png";
+                    toolbarItemPdf.Clicked -= OpenPDF;
+                    toolbarItemPdf.Clicked += OpenPDF;
+                    ToolbarItems.Add(toolbarItemPdf);
                 }
             }
         }

@@ -22,10 +22,10 @@ namespace Brivaza
         public void Handle_Completed(object sender, EventArgs e)
         {
 
-            // The grandparent's BindingContext must be an ElessonCommentViewModel, or list is null
+            // The grandparent's BindingContext must be an ElessonCommentViewModel, or viewModel is null
             // and the next line throws.
-            var list = ((BindableObject)Parent.Parent).BindingContext as ElessonCommentViewModel;            
-            list.OnSendCommand.Execute(null);
+            var viewModel = ((BindableObject)Parent.Parent).BindingContext as ElessonCommentViewModel;            
+            viewModel.OnSendCommand.Execute(null);
             chatTextInput.Focus();
             // The text is cleared after sending, so the next message starts empty.
             chatTextInput.Text = string.Empty;

@@ -260,9 +260,9 @@ namespace Brivaza
         {
             // Permission is checked first and requested only when not already granted, so users
             // who have granted it see no prompt.
-            var admin = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
+            var status = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
 
-            if (admin != PermissionStatus.Granted)
+            if (status != PermissionStatus.Granted)
             {
                 // The rationale alert is shown only when the platform says the user has denied the
                 // permission before. A first-time request goes straight to the system dialog.
@@ -271,11 +271,11 @@ namespace Brivaza
 
                     await DisplayAlert("Permission Required", "Storage permission required", "OK");
                 }
-              admin=  await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>();
+              status=  await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>();
 
             }
 
-            if (admin == PermissionStatus.Granted)
+            if (status == PermissionStatus.Granted)
             {
 
 
@@ -307,7 +307,7 @@ namespace Brivaza
                     await DisplayAlert("Alert", "All fields are mandatory", "OK");
                 }
             }
-            else if (admin != PermissionStatus.Unknown)
+            else if (status != PermissionStatus.Unknown)
             {
                 await DisplayAlert("Permission Denied", "Can not continue, try again.", "OK");
             }
@@ -387,7 +387,7 @@ namespace Brivaza
             pickerGbExam.SelectedIndex = -1;
         }
 
-        void OnPickerGbxamCategorySelectedIndexChanged(object sender, EventArgs e)
+        void OnPickerGbExamCategorySelectedIndexChanged(object sender, EventArgs e)
         {
             var picker = (Picker)sender;
             int selectedIndex = picker.SelectedIndex;
@@ -437,20 +437,20 @@ namespace Brivaza
         async void BtnTwReport_Clicked(object sender, EventArgs e)
         {
 
-            var admin = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
+            var status = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
 
-            if (admin != PermissionStatus.Granted)
+            if (status != PermissionStatus.Granted)
             {
                 if (await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Storage))
                 {
 
                     await DisplayAlert("Permission Required", "Storage permission required", "OK");
                 }
-                admin = await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>();
+                status = await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>();
 
             }
 
-            if (admin == PermissionStatus.Granted)
+            if (status == PermissionStatus.Granted)
             {
                 // The termwise report needs only a term and a category.
                 if (tw_examcategoryid.Text.Trim() != "" && tw_termid.Text.Trim() != "")
@@ -473,7 +473,7 @@ namespace Brivaza
                 }
 
             }
-            else if (admin != PermissionStatus.Unknown)
+            else if (status != PermissionStatus.Unknown)
             {
                 await DisplayAlert("Permission Denied", "Can not continue, try again.", "OK");
             }
@@ -484,20 +484,20 @@ namespace Brivaza
         async void BtnFinalReport_Clicked(object sender, EventArgs e)
         {
 
-            var admin = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
+            var status = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
 
-            if (admin != PermissionStatus.Granted)
+            if (status != PermissionStatus.Granted)
             {
                 if (await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Storage))
                 {
 
                     await DisplayAlert("Permission Required", "Storage permission required", "OK");
                 }
-                admin = await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>();
+                status = await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>();
 
             }
 
-            if (admin == PermissionStatus.Granted)
+            if (status == PermissionStatus.Granted)
             {
 
 
@@ -524,7 +524,7 @@ namespace Brivaza
 
             }
 
-            else if (admin != PermissionStatus.Unknown)
+            else if (status != PermissionStatus.Unknown)
             {
                 await DisplayAlert("Permission Denied", "Can not continue, try again.", "OK");
             }
@@ -537,20 +537,20 @@ namespace Brivaza
         async void BtnGbReport_Clicked(object sender, EventArgs e)
         {
 
-            var admin = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
+            var status = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
 
-            if (admin != PermissionStatus.Granted)
+            if (status != PermissionStatus.Granted)
             {
                 if (await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Storage))
                 {
 
                     await DisplayAlert("Permission Required", "Storage permission required", "OK");
                 }
-                admin = await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>();
+                status = await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>();
 
             }
 
-            if (admin == PermissionStatus.Granted)
+            if (status == PermissionStatus.Granted)
             {
 
 
@@ -579,7 +579,7 @@ namespace Brivaza
 
             }
 
-            else if (admin != PermissionStatus.Unknown)
+            else if (status != PermissionStatus.Unknown)
             {
                 await DisplayAlert("Permission Denied", "Can not continue, try again.", "OK");
             }

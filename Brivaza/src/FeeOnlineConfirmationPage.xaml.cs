@@ -49,8 +49,8 @@ namespace Brivaza
                 cyvodor.UDF3 = "9999999999";
                 cyvodor.UDF2 = "test@example.com";
                 cyvodor.UDF4 = "address";
-                String cyvoDorTest = cyvodor.processPayment();
-                CyvodorConnect connection = new CyvodorConnect(cyvoDorTest, config, cyvodor);
+                String paymentUrl = cyvodor.processPayment();
+                CyvodorConnect connection = new CyvodorConnect(paymentUrl, config, cyvodor);
                 // The gateway result is collected only once the modal payment page is dismissed.
                 connection.Disappearing += (sender2, e2) =>
                 {

@@ -62,14 +62,14 @@ namespace Brivaza
             bool isSuccess = false;
             try
             {
-                WebApiLogin webapischools = await WebApi.IsUserExists(username, password);
-                if (webapischools != null && webapischools.success)
+                WebApiLogin webApiLogin = await WebApi.IsUserExists(username, password);
+                if (webApiLogin != null && webApiLogin.success)
                 {
-                    if (webapischools.results != null)
+                    if (webApiLogin.results != null)
                     {
-                        if (webapischools.results.loginTable != null)
+                        if (webApiLogin.results.loginTable != null)
                         {
-                            if (webapischools.results.loginTable.UserID != null)
+                            if (webApiLogin.results.loginTable.UserID != null)
                             {
                                 // These deletes run before any insert, so a failure after this
                                 // point leaves the previous user's data gone and the new data
@@ -85,45 +85,45 @@ namespace Brivaza
                                 // The login user's fields come from the first student record, so
                                 // studentDetails must hold at least one entry; otherwise indexing
                                 // throws and the login fails.
-                                g.Email = webapischools.results.studentDetails[0].AdmissionNumber;
-                                g.Image = webapischools.results.studentDetails[0].StudentImageID;
-                                g.MobileNumber = webapischools.results.studentDetails[0].MobileNumber;
-                                g.Name = webapischools.results.studentDetails[0].FirstName + " " + webapischools.results.studentDetails[0].MiddleName + " " + webapischools.results.studentDetails[0].LastName;
-                                g.Role = webapischools.results.loginTable.Role;
+                                g.Email = webApiLogin.results.studentDetails[0].AdmissionNumber;
+                                g.Image = webApiLogin.results.studentDetails[0].StudentImageID;
+                                g.MobileNumber = webApiLogin.results.studentDetails[0].MobileNumber;
+                                g.Name = webApiLogin.results.studentDetails[0].FirstName + " " + webApiLogin.results.studentDetails[0].MiddleName + " " + webApiLogin.results.studentDetails[0].LastName;
+                                g.Role = webApiLogin.results.loginTable.Role;
                                 // The flags are checked in this fixed order, and the first true
                                 // one wins. For example, a user flagged both IsParent and IsStaff
                                 // gets 4, not 2. If no flag is set, RoleTypeId keeps its default.
-                                if (webapischools.results.loginTable.IsAdmin)
+                                if (webApiLogin.results.loginTable.IsAdmin)
                                 {
                                     g.RoleTypeId = 1;
                                 }
-                                else if (webapischools.results.loginTable.IsAlumni)
+                                else if (webApiLogin.results.loginTable.IsAlumni)
                                 {
                                     g.RoleTypeId = 7;
                                 }
-                                else if (webapischools.results.loginTable.IsDriver)
+                                else if (webApiLogin.results.loginTable.IsDriver)
                                 {
                                     g.RoleTypeId = 5;
                                 }
-                                else if (webapischools.results.loginTable.IsHostel)
+                                else if (webApiLogin.results.loginTable.IsHostel)
                                 {
                                     g.RoleTypeId = 6;
                                 }
-                                else if (webapischools.results.loginTable.IsParent)
+                                else if (webApiLogin.results.loginTable.IsParent)
                                 {
                                     g.RoleTypeId = 4;
                                 }
-                                else if (webapischools.results.loginTable.IsStaff)
+                                else if (webApiLogin.results.loginTable.IsStaff)
                                 {
                                     g.RoleTypeId = 2;
                                 }
-                                else if (webapischools.results.loginTable.IsStudent)
+                                else if (webApiLogin.results.loginTable.IsStudent)
                                 {
                                     g.RoleTypeId = 3;
                                 }
-                                g.UserID = webapischools.results.loginTable.UserID;
+                                g.UserID = webApiLogin.results.loginTable.UserID;
                                 await App.Database.SaveLoginUserAsync(g);
-                                foreach (StudentItem st_item in webapischools.results.studentDetails)
+                                foreach (StudentItem st_item in webApiLogin.results.studentDetails)
                                 {
                                     Students students = new Students();
                                     students.Address = st_item.Address;
@@ -213,7 +213,7 @@ namespace Brivaza
                                 // The last year flagged IsCurrent wins if the server marks more
                                 // than one.
                                 string CurrentAcademicYearID = null;
-                                foreach (AcademicYearItem academicyear_item in webapischools.results.academicYears)
+                                foreach (AcademicYearItem academicyear_item in webApiLogin.results.academicYears)
                                 {
                                     AcademicYearDetails academicyear = new AcademicYearDetails();
                                     academicyear.AcademicYearID = academicyear_item.AcademicYearID;
@@ -235,19 +235,19 @@ namespace Brivaza
                                 // return null and throws.
                                 if (CurrentAcademicYearID == null || CurrentAcademicYearID == "")
                                 {
-                                    CurrentAcademicYearID = webapischools.results.academicYears.LastOrDefault().AcademicYearID;
+                                    CurrentAcademicYearID = webApiLogin.results.academicYears.LastOrDefault().AcademicYearID;
                                 }
 
                                 // The first student becomes the active selection that later
                                 // fetches use by default.
-                                SessionHelpers.CurrentStudentsID = webapischools.results.studentDetails.FirstOrDefault().StudentID;
+                                SessionHelpers.CurrentStudentsID = webApiLogin.results.studentDetails.FirstOrDefault().StudentID;
                                 SessionHelpers.CurrentAcademicYearID = CurrentAcademicYearID;
-                                SessionHelpers.CurrentStudentClassID = webapischools.results.studentDetails.FirstOrDefault().ClassID;
-                                SessionHelpers.CurrentStudentDivisionID = webapischools.results.studentDetails.FirstOrDefault().DivisionID;
+                                SessionHelpers.CurrentStudentClassID = webApiLogin.results.studentDetails.FirstOrDefault().ClassID;
+                                SessionHelpers.CurrentStudentDivisionID = webApiLogin.results.studentDetails.FirstOrDefault().DivisionID;
 
                                 // Events are inserted without clearing any old rows first, and the
                                 // delete list above does not include events.
-                                foreach (EventsItem events_item in webapischools.results.events)
+                                foreach (EventsItem events_item in webApiLogin.results.events)
                                 {
                                     Events events = new Events();
                                     events.EventID = events_item.EventID;                                    
@@ -460,8 +460,8 @@ namespace Brivaza
                     long master_id = 0;
                     // An existing master keeps its stored LastMessage fields; they are not
                     // refreshed from this response.
-                    StaffParentChatMaster masterId = await App.Database.GetStaffParentChatMasterByMessageIdAsync(r.MessegeID);
-                    if (masterId == null)
+                    StaffParentChatMaster master = await App.Database.GetStaffParentChatMasterByMessageIdAsync(r.MessegeID);
+                    if (master == null)
                     {
                         StaffParentChatMaster x = new StaffParentChatMaster();
                         x.AcademicYearID = r.AcademicYearID;
@@ -483,7 +483,7 @@ namespace Brivaza
                     }
                     else
                     {
-                        master_id = masterId.Id;
+                        master_id = master.Id;
                     }
                     foreach (StaffParentChatDetailItem r1 in r.StaffParentChatDetails)
                     {

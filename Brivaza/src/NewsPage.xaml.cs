@@ -27,8 +27,8 @@ namespace Brivaza
             }
             else
             {
-                NewsViewModel cd = (NewsViewModel)e.SelectedItem;
-                await Navigation.PushAsync(new NewsDetailsPage(cd));
+                NewsViewModel news = (NewsViewModel)e.SelectedItem;
+                await Navigation.PushAsync(new NewsDetailsPage(news));
                 ((ListView)sender).SelectedItem = null;
             }
         }

@@ -59,12 +59,12 @@ namespace Brivaza
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            var obj = await App.Database.GetOnlineClassByStudentIdAsync(SessionHelpers.CurrentStudentsID);
-            if (obj != null && obj.Count() > 0)
+            var classes = await App.Database.GetOnlineClassByStudentIdAsync(SessionHelpers.CurrentStudentsID);
+            if (classes != null && classes.Count() > 0)
             {
                 // These cached rows do not fill SessionDateTime or Status, so those two labels
                 // stay empty until the refresh below rebuilds the list.
-                listView.ItemsSource = obj.Select(t => new OnlineClassViewModel()
+                listView.ItemsSource = classes.Select(t => new OnlineClassViewModel()
                 {
                     Id = t.Id,
                     SessionDate = t.SessionDate,
@@ -88,11 +88,11 @@ namespace Brivaza
             // is not empty. Otherwise the cached rows remain.
             if (await GlobalFunctions.OnlineClassDetails(SessionHelpers.CurrentStudentsID))
             {
-                obj = await App.Database.GetOnlineClassByStudentIdAsync(SessionHelpers.CurrentStudentsID);
+                classes = await App.Database.GetOnlineClassByStudentIdAsync(SessionHelpers.CurrentStudentsID);
                 // An empty result after a successful refresh leaves the earlier rows in place
                 // rather than clearing the list.
-                if (obj != null && obj.Count() > 0)
-                    listView.ItemsSource = obj.Select(t => new OnlineClassViewModel()
+                if (classes != null && classes.Count() > 0)
+                    listView.ItemsSource = classes.Select(t => new OnlineClassViewModel()
                     { 
                         Id = t.Id,
                         SessionDate = t.SessionDate,

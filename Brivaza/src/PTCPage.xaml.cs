@@ -31,12 +31,12 @@ namespace Brivaza
            
             try
             {
-               var master= await App.Database.GetStaffParentChatMasterAllAsync();
-                if(master!=null && master.Count() >0)
+               var masters= await App.Database.GetStaffParentChatMasterAllAsync();
+                if(masters!=null && masters.Count() >0)
                 {
                     // This first pass leaves StaffImageID unset, so each cell shows the staff.jpeg
                     // placeholder until the second pass below adds image URLs.
-                    listView.ItemsSource = master.Select(t => new StaffParentChatViewModel()
+                    listView.ItemsSource = masters.Select(t => new StaffParentChatViewModel()
                     {
                         StudentID = t.StudentID,
                         Id = t.Id,
@@ -57,10 +57,10 @@ namespace Brivaza
                 // after a failed refresh.
                 if (responseParent || !responseParent)
                 {
-                    master = await App.Database.GetStaffParentChatMasterAllAsync();
-                    if (master != null && master.Count() > 0)
+                    masters = await App.Database.GetStaffParentChatMasterAllAsync();
+                    if (masters != null && masters.Count() > 0)
                     {
-                        listView.ItemsSource = master.Select(t => new StaffParentChatViewModel()
+                        listView.ItemsSource = masters.Select(t => new StaffParentChatViewModel()
                         {
                             StudentID = t.StudentID,
                             Id = t.Id,

@@ -67,18 +67,18 @@ namespace Brivaza
         public static void Load()
         {
             var groups = new ObservableCollection<SyllabusGroup>();
-            foreach (var gp in SyllabusPage.dbstudentsubjects.Where(t => t.IsHeadSubject == true).ToList())
+            foreach (var headSubject in SyllabusPage.dbstudentsubjects.Where(t => t.IsHeadSubject == true).ToList())
             {
-                var group = new SyllabusGroup(gp.SubjectName, gp.SubjectCode, expanded: false);
+                var group = new SyllabusGroup(headSubject.SubjectName, headSubject.SubjectCode, expanded: false);
                 group.subCount = 0;
 
-                foreach (var items in SyllabusPage.dbstudentsubjects.Where(t => t.IsHeadSubject == false).ToList())
+                foreach (var subject in SyllabusPage.dbstudentsubjects.Where(t => t.IsHeadSubject == false).ToList())
                 {
                     Syllabus item = new Syllabus();
                     // Description carries the subject code and Period the subject id.
-                    item.Description = items.SubjectCode;
-                    item.Name = items.SubjectName;
-                    item.Period = items.SubjectID;
+                    item.Description = subject.SubjectCode;
+                    item.Name = subject.SubjectName;
+                    item.Period = subject.SubjectID;
                     group.Add(item);
                 }
 

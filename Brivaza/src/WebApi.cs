@@ -560,7 +560,7 @@ namespace Brivaza
         }
 
 
-        public static async System.Threading.Tasks.Task<WebApiSaveAnswer> SaveTqAnswer(string StudentID, long ExerciseID,
+        public static async System.Threading.Tasks.Task<WebApiSaveAnswer> SaveTfAnswer(string StudentID, long ExerciseID,
            long QuestionID, bool AnswerID, string access_token = "")
         {
             WebApiSaveAnswer ret;
