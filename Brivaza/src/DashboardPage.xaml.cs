@@ -152,13 +152,12 @@ namespace Brivaza
             {
                 // Only the first ID per name is kept; a later entry with the same name is skipped,
                 // so picking that name always selects the first entry's ID.
-                if (!yearIdByName.ContainsKey(academicyearDetail.AcademicYearName.ToString()))
+                if (!yearIdByName.ContainsKey(academicyearDetail.AcademicYearName))
                 {
                     yearIdByName.Add(academicyearDetail.AcademicYearName, academicyearDetail.AcademicYearID);
                 }
             }
-            var collection1 = yearIdByName.Keys;
-            string[] items = collection1.ToArray();
+            string[] items = yearIdByName.Keys.ToArray();
             string action = await DisplayActionSheet("Select an academic year", "Cancel", null, items);
 
             // Cancel returns "Cancel", and dismissing the sheet can return null; neither one

@@ -24,7 +24,7 @@ namespace Brivaza
 
             // The grandparent's BindingContext must be an ElessonCommentViewModel, or viewModel is null
             // and the next line throws.
-            var viewModel = ((BindableObject)Parent.Parent).BindingContext as ElessonCommentViewModel;            
+            var viewModel = Parent.Parent.BindingContext as ElessonCommentViewModel;            
             viewModel.OnSendCommand.Execute(null);
             chatTextInput.Focus();
             // The text is cleared after sending, so the next message starts empty.

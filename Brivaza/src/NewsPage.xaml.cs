@@ -43,7 +43,7 @@ namespace Brivaza
             var records = await App.Database.GetNewsDetailsAllAsync();
             // With no stored records the ItemsSource is left unset, so the list stays empty until
             // a successful refresh fills it.
-            if (records != null && records.Count() > default(int))
+            if (records != null && records.Count() > 0)
             {
                 // Oldest entries come first: sorted by creation date, then expiry, then priority.
                 // The date strings are formatted per the device culture, which is why the date
@@ -64,7 +64,7 @@ namespace Brivaza
             if (result)
             {
                 records = await App.Database.GetNewsDetailsAllAsync();
-                if (records != null && records.Count() > default(int))
+                if (records != null && records.Count() > 0)
                 {
                     listView.ItemsSource = records.OrderBy(t => t.CreatedOn).ThenBy(t => t.ExpireOn).ThenBy(t=>t.Priority).Select(t => new NewsViewModel()
                     {

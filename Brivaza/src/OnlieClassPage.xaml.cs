@@ -107,7 +107,7 @@ namespace Brivaza
                         DivisionID = t.DivisionID,
                         ClassID = t.ClassID,
                         StudentID = t.StudentID,
-                        SessionDateTime = Convert.ToDateTime(t.SessionDate).ToShortDateString() + " " + System.Convert.ToString(Convert.ToDateTime(t.SessionDate).AddMinutes(t.SessionTime).TimeOfDay - Convert.ToDateTime(t.SessionDate).TimeOfDay),
+                        SessionDateTime = t.SessionDate.ToShortDateString() + " " + System.Convert.ToString(t.SessionDate.AddMinutes(t.SessionTime).TimeOfDay - t.SessionDate.TimeOfDay),
                         Status = t.StatusID == 451 ? "Scheduled" : t.StatusID == 452 ? "Ongoing" : t.StatusID == 454 ? "Completed" : t.StatusID == 453 ? "Deleted" : "NotActive" })
                             .ToList();
             }

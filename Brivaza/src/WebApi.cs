@@ -351,8 +351,6 @@ namespace Brivaza
             WebApiStaffParentChat ret;
             string ur = CGlobal.website_url_api + "/Student/ParentSendNewMsgSave";
 
-            string eScapeString = System.Web.HttpUtility.UrlDecode(SessionHelpers.CurrentEntityName);
-
             var xdict = new Dictionary<string, string>();
             xdict.Add("AcademicYearID", SessionHelpers.CurrentAcademicYearID);
             xdict.Add("StudentID", SessionHelpers.CurrentStudentsID);
@@ -421,7 +419,7 @@ namespace Brivaza
             {
                 { "AcademicYearID", SessionHelpers.CurrentAcademicYearID },
                 { "UserID", SessionHelpers.CurrentStudentsID },
-                { "UserTypeID", Convert.ToString(4) },
+                { "UserTypeID", "4" },
                 { "firm_url", SessionHelpers.CurrentEntityName},
                 { "DeviceType", CGlobal.GetDeviceInfo("DeviceType") },
                 { "DeviceIdiom", CGlobal.GetDeviceInfo("DeviceIdiom") },
