@@ -621,10 +621,10 @@ namespace Brivaza
         /// </summary>
         public async Task<int> DeleteStudentCircularByIDAsync(string ACID, string CLSID)
         {
-            List<StudentCircular> studentFees = await GetStudentCircularAllByIdAsync(ACID, CLSID);
-            if (studentFees != null && studentFees.Count > 0)
+            List<StudentCircular> circulars = await GetStudentCircularAllByIdAsync(ACID, CLSID);
+            if (circulars != null && circulars.Count > 0)
             {
-                List<int> ids = studentFees.Select(t => t.Id).ToList();
+                List<int> ids = circulars.Select(t => t.Id).ToList();
                 foreach (int i in ids)
                 {
                     await _database.DeleteAsync<StudentCircular>(i);
@@ -791,10 +791,10 @@ namespace Brivaza
         /// </summary>
         public async Task<int> DeleteOnlineClassAllByStudentIDAsync(string StudentID)
         {
-            List<OnlineClass> studentSubjects = await GetOnlineClassByStudentIdAsync(StudentID);
-            if (studentSubjects != null && studentSubjects.Count > 0)
+            List<OnlineClass> onlineClasses = await GetOnlineClassByStudentIdAsync(StudentID);
+            if (onlineClasses != null && onlineClasses.Count > 0)
             {
-                List<long> ids = studentSubjects.Select(t => t.Id).ToList();
+                List<long> ids = onlineClasses.Select(t => t.Id).ToList();
                 foreach (long i in ids)
                 {
                     await _database.DeleteAsync<OnlineClass>(i);
@@ -845,10 +845,10 @@ namespace Brivaza
         {
             // Every key from this list is deleted, so the rows removed are exactly those the
             // lookup returns.
-            List<GoogleMeetings> studentFees = await GetStudentGoogleMeetingsByIdAsync(ACID, STDID);
-            if (studentFees != null && studentFees.Count > 0)
+            List<GoogleMeetings> meetings = await GetStudentGoogleMeetingsByIdAsync(ACID, STDID);
+            if (meetings != null && meetings.Count > 0)
             {
-                List<int> ids = studentFees.Select(t => t.Id).ToList();
+                List<int> ids = meetings.Select(t => t.Id).ToList();
                 foreach (int i in ids)
                 {
                     await _database.DeleteAsync<GoogleMeetings>(i);

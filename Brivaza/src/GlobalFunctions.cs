@@ -30,18 +30,18 @@ namespace Brivaza
 
                     foreach (SchoolItem result in webApiSchools.results)
                     {
-                        School c = new School();
-                        c.Code = result.Code;
-                        c.EmailID = result.EmailID;
-                        c.ImagePath = result.ImagePath;
-                        c.Location = result.Location;
-                        c.Mobile = result.Mobile;
-                        c.SchoolName = result.SchoolName;
-                        c.WebSite = result.WebSite;
-                        c.FirmCode = result.FirmCode;
-                        c.FirmUrl = result.FirmUrl;
-                        c.SchoolID = result.SchoolID;
-                        await App.Database.SaveSchoolAsync(c);
+                        School school = new School();
+                        school.Code = result.Code;
+                        school.EmailID = result.EmailID;
+                        school.ImagePath = result.ImagePath;
+                        school.Location = result.Location;
+                        school.Mobile = result.Mobile;
+                        school.SchoolName = result.SchoolName;
+                        school.WebSite = result.WebSite;
+                        school.FirmCode = result.FirmCode;
+                        school.FirmUrl = result.FirmUrl;
+                        school.SchoolID = result.SchoolID;
+                        await App.Database.SaveSchoolAsync(school);
                     }
 
                     return true;
@@ -81,48 +81,48 @@ namespace Brivaza
                                 await App.Database.DeleteStudentSubjectAllAsync();
                                 await App.Database.DeleteStudentTimeTableDetailsAllAsync();
                                 await App.Database.DeleteAcademicYearDetailsAllAsync();
-                                LoginUser g = new LoginUser();
+                                LoginUser loginUser = new LoginUser();
                                 // The login user's fields come from the first student record, so
                                 // studentDetails must hold at least one entry; otherwise indexing
                                 // throws and the login fails.
-                                g.Email = webApiLogin.results.studentDetails[0].AdmissionNumber;
-                                g.Image = webApiLogin.results.studentDetails[0].StudentImageID;
-                                g.MobileNumber = webApiLogin.results.studentDetails[0].MobileNumber;
-                                g.Name = webApiLogin.results.studentDetails[0].FirstName + " " + webApiLogin.results.studentDetails[0].MiddleName + " " + webApiLogin.results.studentDetails[0].LastName;
-                                g.Role = webApiLogin.results.loginTable.Role;
+                                loginUser.Email = webApiLogin.results.studentDetails[0].AdmissionNumber;
+                                loginUser.Image = webApiLogin.results.studentDetails[0].StudentImageID;
+                                loginUser.MobileNumber = webApiLogin.results.studentDetails[0].MobileNumber;
+                                loginUser.Name = webApiLogin.results.studentDetails[0].FirstName + " " + webApiLogin.results.studentDetails[0].MiddleName + " " + webApiLogin.results.studentDetails[0].LastName;
+                                loginUser.Role = webApiLogin.results.loginTable.Role;
                                 // The flags are checked in this fixed order, and the first true
                                 // one wins. For example, a user flagged both IsParent and IsStaff
                                 // gets 4, not 2. If no flag is set, RoleTypeId keeps its default.
                                 if (webApiLogin.results.loginTable.IsAdmin)
                                 {
-                                    g.RoleTypeId = 1;
+                                    loginUser.RoleTypeId = 1;
                                 }
                                 else if (webApiLogin.results.loginTable.IsAlumni)
                                 {
-                                    g.RoleTypeId = 7;
+                                    loginUser.RoleTypeId = 7;
                                 }
                                 else if (webApiLogin.results.loginTable.IsDriver)
                                 {
-                                    g.RoleTypeId = 5;
+                                    loginUser.RoleTypeId = 5;
                                 }
                                 else if (webApiLogin.results.loginTable.IsHostel)
                                 {
-                                    g.RoleTypeId = 6;
+                                    loginUser.RoleTypeId = 6;
                                 }
                                 else if (webApiLogin.results.loginTable.IsParent)
                                 {
-                                    g.RoleTypeId = 4;
+                                    loginUser.RoleTypeId = 4;
                                 }
                                 else if (webApiLogin.results.loginTable.IsStaff)
                                 {
-                                    g.RoleTypeId = 2;
+                                    loginUser.RoleTypeId = 2;
                                 }
                                 else if (webApiLogin.results.loginTable.IsStudent)
                                 {
-                                    g.RoleTypeId = 3;
+                                    loginUser.RoleTypeId = 3;
                                 }
-                                g.UserID = webApiLogin.results.loginTable.UserID;
-                                await App.Database.SaveLoginUserAsync(g);
+                                loginUser.UserID = webApiLogin.results.loginTable.UserID;
+                                await App.Database.SaveLoginUserAsync(loginUser);
                                 foreach (StudentItem st_item in webApiLogin.results.studentDetails)
                                 {
                                     Students students = new Students();
@@ -463,23 +463,23 @@ namespace Brivaza
                     StaffParentChatMaster master = await App.Database.GetStaffParentChatMasterByMessageIdAsync(r.MessegeID);
                     if (master == null)
                     {
-                        StaffParentChatMaster x = new StaffParentChatMaster();
-                        x.AcademicYearID = r.AcademicYearID;
-                        x.ClassID = r.ClassID;
-                        x.DivisionID = r.DivisionID;
-                        x.LastMessage = r.Message;
-                        x.LastMessageDate = r.Date;
-                        x.LastMessageIsRead = r.IsRead;
-                        x.MessegeID = r.MessegeID;
-                        x.StaffID = r.StaffID;
-                        x.StaffName = r.StaffName;
-                        x.StudentID = r.StudentID;
-                        x.StudentName = r.StudentName;
-                        x.StaffImageID = r.StaffImageID;
+                        StaffParentChatMaster newMaster = new StaffParentChatMaster();
+                        newMaster.AcademicYearID = r.AcademicYearID;
+                        newMaster.ClassID = r.ClassID;
+                        newMaster.DivisionID = r.DivisionID;
+                        newMaster.LastMessage = r.Message;
+                        newMaster.LastMessageDate = r.Date;
+                        newMaster.LastMessageIsRead = r.IsRead;
+                        newMaster.MessegeID = r.MessegeID;
+                        newMaster.StaffID = r.StaffID;
+                        newMaster.StaffName = r.StaffName;
+                        newMaster.StudentID = r.StudentID;
+                        newMaster.StudentName = r.StudentName;
+                        newMaster.StaffImageID = r.StaffImageID;
                         // The insert sets the new master's Id, the key of the detail rows that
                         // follow.
-                        await App.Database.SaveStaffParentChatMasterAsync(x);
-                        master_id = x.Id;
+                        await App.Database.SaveStaffParentChatMasterAsync(newMaster);
+                        master_id = newMaster.Id;
                     }
                     else
                     {
