@@ -128,7 +128,7 @@ namespace Brivaza
                     await (Application.Current.MainPage as HomeMasterDetailsPage).Detail.Navigation.PushAsync(new PTCPage(), false);
                     break;
                 case "OnlineClassButtonTapped":
-                    await (Application.Current.MainPage as HomeMasterDetailsPage).Detail.Navigation.PushAsync(new OnlieClassPage(), false);
+                    await (Application.Current.MainPage as HomeMasterDetailsPage).Detail.Navigation.PushAsync(new OnlineClassPage(), false);
                     break;
                 case "ElessonButtonTapped":
                     await (Application.Current.MainPage as HomeMasterDetailsPage).Detail.Navigation.PushAsync(new ELessonPage(), false);
@@ -237,7 +237,7 @@ namespace Brivaza
         }
         public async void OnlineClassButtonTapped(object sender, EventArgs args)
         {
-            await (Application.Current.MainPage as HomeMasterDetailsPage).Detail.Navigation.PushAsync(new OnlieClassPage());
+            await (Application.Current.MainPage as HomeMasterDetailsPage).Detail.Navigation.PushAsync(new OnlineClassPage());
         }
         public async void ElessonButtonTapped(object sender, EventArgs args)
         {

@@ -21,7 +21,7 @@ namespace Brivaza
             base.OnAppearing();
             // The lesson is fetched on every appearance, even after the tabs exist. A null, empty
             // or unsuccessful result adds no tabs.
-            var result =await WebApi.GetElession(elesson.UploadID, SessionHelpers.CurrentStudentsID, "");
+            var result =await WebApi.GetElesson(elesson.UploadID, SessionHelpers.CurrentStudentsID, "");
             if (result!=null && result.results!=null && result.success) {
                 // OnAppearing runs each time the page comes back into view, so without this check
                 // the four tabs would be added again on every return.

@@ -24,10 +24,10 @@ namespace Brivaza
         {
             activityLoader.IsVisible = true;
             // The date is sent as yyyy-MM-dd regardless of the picker's display format.
-            WebApiElessionSession resultGetElessionSession = await WebApi.GetElessionSession(startDatePicker.Date.ToString("yyyy-MM-dd"), SessionHelpers.CurrentStudentClassID, SessionHelpers.CurrentStudentDivisionID, "","");
-            if (resultGetElessionSession != null && resultGetElessionSession.results != null && resultGetElessionSession.results.Count() > 0)
+            WebApiElessonSession resultGetElessonSession = await WebApi.GetElessonSession(startDatePicker.Date.ToString("yyyy-MM-dd"), SessionHelpers.CurrentStudentClassID, SessionHelpers.CurrentStudentDivisionID, "","");
+            if (resultGetElessonSession != null && resultGetElessonSession.results != null && resultGetElessonSession.results.Count() > 0)
             {
-                listView.ItemsSource = resultGetElessionSession.results.Select(t => new ElessonSessionViewModel()
+                listView.ItemsSource = resultGetElessonSession.results.Select(t => new ElessonSessionViewModel()
                 {
                     SessionName = t.SessionName,
                     ExerciseCount = "Exercise Count : " + t.ExerciseCount.ToString(),
@@ -41,7 +41,7 @@ namespace Brivaza
                 // The list sits inside a ScrollView, so its height is set explicitly: 120 per row
                 // for results plus one extra, and 20 more. For 3 results that is 100*4 + 20*4 + 20
                 // = 500.
-                listView.HeightRequest = (100 * (resultGetElessionSession.results.Count() + 1) + (20 * (resultGetElessionSession.results.Count() + 1) + 20));
+                listView.HeightRequest = (100 * (resultGetElessonSession.results.Count() + 1) + (20 * (resultGetElessonSession.results.Count() + 1) + 20));
                 listView.IsVisible = true;
                 activityLoader.IsVisible = false;
             }

@@ -12,13 +12,13 @@ namespace Brivaza
     }
 
     /// <summary>
-    /// Opens OnlieClassDetailsPage on the home page's navigation.
+    /// Opens OnlineClassDetailsPage on the home page's navigation.
     /// </summary>
     public class LaunchActivity : ILaunchActivity
     {
         public void LaunchMethod(OnlineClassViewModel onlineClass)
         {
-            (Application.Current.MainPage as HomeMasterDetailsPage).Detail.Navigation.PushAsync(new OnlieClassDetailsPage(onlineClass));
+            (Application.Current.MainPage as HomeMasterDetailsPage).Detail.Navigation.PushAsync(new OnlineClassDetailsPage(onlineClass));
         }
     }
 }

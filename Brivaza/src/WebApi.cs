@@ -478,10 +478,10 @@ namespace Brivaza
 
 
         // GetTodaysSession
-        public static async System.Threading.Tasks.Task<WebApiElessionSession> GetElessionSession(string TodayDate, string ClassID, string DivisionID,
+        public static async System.Threading.Tasks.Task<WebApiElessonSession> GetElessonSession(string TodayDate, string ClassID, string DivisionID,
             string ChapterID,string access_token = "")
         {
-            WebApiElessionSession ret;
+            WebApiElessonSession ret;
             string ur = CGlobal.website_url_api + "/Student/GetTodaysSession?TodayDate=" + TodayDate + 
                 "&AcademicYearID=" + SessionHelpers.CurrentAcademicYearID +
                 "&ClassID=" + ClassID +
@@ -489,7 +489,7 @@ namespace Brivaza
                 "&firm_url=" + SessionHelpers.CurrentEntityName;
             try
             {
-                ret = await WebserviceFunctions.FetchElessionSession(ur, access_token);
+                ret = await WebserviceFunctions.FetchElessonSession(ur, access_token);
             }
             catch (Exception ex)
             {
@@ -498,7 +498,7 @@ namespace Brivaza
             return ret;
         }
 
-        public static async System.Threading.Tasks.Task<WebApiElesson> GetElession(
+        public static async System.Threading.Tasks.Task<WebApiElesson> GetElesson(
             string UploadID, string StudentID, string access_token = "")
         {
             WebApiElesson ret;
@@ -507,7 +507,7 @@ namespace Brivaza
                 "&firm_url=" + SessionHelpers.CurrentEntityName;
             try
             {
-                ret = await WebserviceFunctions.FetchElessionDetails(ur, access_token);
+                ret = await WebserviceFunctions.FetchElessonDetails(ur, access_token);
             }
             catch (Exception ex)
             {

@@ -60,7 +60,7 @@ namespace Brivaza
         public List<StudentHomeworkAttachMasterItem> StudentHomeworkAttachMasters { get; set; }
 
         [JsonProperty("StudentActivityAttachMasters")]
-        public List<StudentActivitykAttachMasterItem> StudentActivityAttachMasters { get; set; }
+        public List<StudentActivityAttachMasterItem> StudentActivityAttachMasters { get; set; }
 
         [JsonProperty("StudentProjectAttachMasters")]
         public List<StudentProjectAttachMasterItem> StudentProjectAttachMasters { get; set; }
@@ -118,7 +118,7 @@ namespace Brivaza
         [JsonProperty("StudentHomeworkAttachDetails")]
         public virtual IList<StudentHomeworkAttachDetailItem> StudentHomeworkAttachDetails { get; set; }
     }
-    public class StudentActivitykAttachMasterItem : StudentAssignmentAttachMasterItem
+    public class StudentActivityAttachMasterItem : StudentAssignmentAttachMasterItem
     {
         /// <summary>
         /// Activity and project details reuse the homework detail type because all three carry only

@@ -8,17 +8,17 @@ namespace Brivaza
     /// Reply for the e-lesson session list; the sessions arrive in "results", the rest comes from
     /// WebApiDefault.
     /// </summary>
-    public class WebApiElessionSession: WebApiDefault
+    public class WebApiElessonSession: WebApiDefault
     {
         [JsonProperty("results")]
-        public List<ElessionSessionItem> results { get; set; }
+        public List<ElessonSessionItem> results { get; set; }
     }
 
     /// <summary>
     /// One session row. The three counts come from the server as they are and are never recomputed
     /// from the lesson detail.
     /// </summary>
-    public class ElessionSessionItem
+    public class ElessonSessionItem
     {
         [JsonProperty("SessionID")]
         public long SessionID { get; set; }

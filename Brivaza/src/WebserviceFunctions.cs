@@ -51,8 +51,8 @@ namespace Brivaza
         public static Task<WebApiPTCStaffList> FetchPTCStaffList(string url, string access_token) => Get<WebApiPTCStaffList>(url, access_token);
         public static Task<WebApiOnlineClass> FetchOnlineClass(string url, string access_token) => Get<WebApiOnlineClass>(url, access_token);
         public static Task<WebApiSubjectChapter> FetchSubjectsAndChapters(string url, string access_token) => Get<WebApiSubjectChapter>(url, access_token);
-        public static Task<WebApiElessionSession> FetchElessionSession(string url, string access_token) => Get<WebApiElessionSession>(url, access_token);
-        public static Task<WebApiElesson> FetchElessionDetails(string url, string access_token) => Get<WebApiElesson>(url, access_token);
+        public static Task<WebApiElessonSession> FetchElessonSession(string url, string access_token) => Get<WebApiElessonSession>(url, access_token);
+        public static Task<WebApiElesson> FetchElessonDetails(string url, string access_token) => Get<WebApiElesson>(url, access_token);
         public static Task<WebApiGoogleMeet> FetchGoogleMeetings(string url, string access_token) => Get<WebApiGoogleMeet>(url, access_token);
         public static Task<WebApiSaveAnswer> SaveElessonAnswer(string url, string access_token) => Get<WebApiSaveAnswer>(url, access_token);
 

@@ -8,12 +8,12 @@ using Xamarin.Essentials;
 namespace Brivaza
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class OnlieClassDetailsPage : ContentPage
+    public partial class OnlineClassDetailsPage : ContentPage
     {
         BigBlueButton _bbb = new BigBlueButton(CGlobal.liveclass_url + "/bigbluebutton/api", "BBB_SHARED_SECRET_PLACEHOLDER");
         OnlineClassViewModel onlineclass = new OnlineClassViewModel();
 
-        public OnlieClassDetailsPage(OnlineClassViewModel onlineClass)
+        public OnlineClassDetailsPage(OnlineClassViewModel onlineClass)
         {
             InitializeComponent();
             // Replaces the field's default instance; the join button and server calls use this

@@ -8,9 +8,9 @@ using Xamarin.Forms.Xaml;
 namespace Brivaza
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class OnlieClassPage : ContentPage
+    public partial class OnlineClassPage : ContentPage
     {
-        public OnlieClassPage()
+        public OnlineClassPage()
         {
             InitializeComponent();
             listView.ItemSelected += ListView_ItemSelected;
