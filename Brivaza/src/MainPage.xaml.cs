@@ -14,13 +14,13 @@ namespace Brivaza
 			activityLoader.IsVisible = false;
 			btnCall.Clicked += BtnCall_Clicked;
 			btnMessage.Clicked += BtnMessage_Clicked;
-			btnChangSchool.Clicked += BtnChangSchool_Clicked;
+			btnChangeSchool.Clicked += BtnChangeSchool_Clicked;
 		}
 
 		/// <summary>
 		/// Goes back to the page beneath this one.
 		/// </summary>
-		async void BtnChangSchool_Clicked(object sender, System.EventArgs e)
+		async void BtnChangeSchool_Clicked(object sender, System.EventArgs e)
 		{
 			await Navigation.PopAsync();
 		}

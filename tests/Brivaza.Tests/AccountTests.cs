@@ -34,7 +34,7 @@ namespace Brivaza.Tests
             StartSignedOut();
             Phone.Type("tbxFirm", "demo");
             Phone.Tap("btnVerify");
-            Phone.Tap("btnChangSchool");
+            Phone.Tap("btnChangeSchool");
             Assert.IsType<FirmSelectPage>(Phone.Screen());
             Phone.Tap("btnVerify");
             Phone.Type("tbxUsername", "parent1");
